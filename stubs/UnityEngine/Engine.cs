@@ -46,6 +46,7 @@ namespace UnityEngine
         internal static Component CreateComponent(GameObject go, Type type)
         {
             var c = (Component)Serialization.Create(type);
+            Serialization.FillDefaults(c, 0);
             c.m_GameObject = go;
             go.m_Components.Add(c);
             if (c is MonoBehaviour mb)

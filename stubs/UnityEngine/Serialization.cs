@@ -56,6 +56,26 @@ namespace UnityEngine
             return RuntimeHelpers.GetUninitializedObject(t);
         }
 
+        // A new component's serialized fields are never null in Unity: empty strings, arrays and
+        // lists, and a fresh instance of each serializable class.
+        internal static void FillDefaults(object target, int depth)
+        {
+            foreach (FieldInfo f in Fields(target.GetType()))
+            {
+                if (f.GetValue(target) != null || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                Type t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, string.Empty);
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (IsList(t)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (!t.IsValueType && depth < 7)
+                {
+                    object value = Create(t);
+                    FillDefaults(value, depth + 1);
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
         // Copies the serialized state of src into dst; references to objects in map are redirected.
         internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
         {

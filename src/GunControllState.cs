@@ -1,0 +1,6 @@
+public enum GunControllState
+{
+    Auto,
+    Manual,
+    WaitSwitch
+}

@@ -1,0 +1,5 @@
+public enum ID_Award
+{
+    SpellCount,
+    Money
+}

@@ -1,0 +1,8 @@
+public enum ID_Zombie
+{
+    Simple,
+    Fast,
+    Fat,
+    Armored,
+    Boss
+}

@@ -1,0 +1,90 @@
+using UnityEngine;
+
+/// <summary>
+/// A thrown spell: flies to the point given to LaunchToTarget at speed, then spawns its impact
+/// there (passing modPower on) or, without one, hurts the nearest zombie within radiusHit.
+/// </summary>
+public class Projectile : MonoBehaviour
+{
+    [SerializeField]
+    float speed;
+    [SerializeField]
+    GameObject prefabImpact;
+    [SerializeField]
+    float damage;
+    [SerializeField]
+    float radiusHit;
+
+    [HideInInspector]
+    public float modPower = 1;
+
+    Vector2 target;
+    bool isLaunched;
+
+    /// <summary>
+    /// Only stores the target: the flight starts on the next Update, so modPower set right after
+    /// the launch still counts.
+    /// </summary>
+    public void LaunchToTarget(Vector2 targetPosition)
+    {
+        target = targetPosition;
+        isLaunched = true;
+    }
+
+    void Update()
+    {
+        if (!isLaunched)
+        {
+            return;
+        }
+
+        transform.position = Vector2.MoveTowards(transform.position, target, speed * Time.deltaTime);
+        if ((Vector2)transform.position == target)
+        {
+            isLaunched = false;
+            Hit();
+        }
+    }
+
+    void Hit()
+    {
+        if (prefabImpact != null)
+        {
+            GameObject impact = Instantiate(prefabImpact, target, Quaternion.identity);
+
+            ImpactBase[] impactBases = impact.GetComponentsInChildren<ImpactBase>();
+            for (int i = 0; i < impactBases.Length; i++)
+            {
+                impactBases[i].powerMod = modPower;
+            }
+
+            ObjectSpawner[] spawners = impact.GetComponentsInChildren<ObjectSpawner>();
+            for (int i = 0; i < spawners.Length; i++)
+            {
+                spawners[i].powerMod = modPower;
+            }
+        }
+        else
+        {
+            Zombie nearest = null;
+            float nearestDistance = radiusHit;
+            for (int i = 0; i < SceneObjectsRegistry.instance.zombies.Count; i++)
+            {
+                Zombie zombie = SceneObjectsRegistry.instance.zombies[i];
+                float distance = Vector2.Distance(target, zombie.transform.position);
+                if (distance <= nearestDistance)
+                {
+                    nearest = zombie;
+                    nearestDistance = distance;
+                }
+            }
+
+            if (nearest != null)
+            {
+                nearest.damageReceiver.TakeDamage(damage * modPower);
+            }
+        }
+
+        Destroy(gameObject);
+    }
+}
