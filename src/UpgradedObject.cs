@@ -1,32 +1,10 @@
 using System;
-using UnityEngine;
 
 /// <summary>
-/// Entry of a building grade in ResourcesLoader: the prefab at a Resources path, loaded on first
-/// use and kept until ClearLoadedObject.
+/// Entry of a building grade in ResourcesLoader.
 /// </summary>
 [Serializable]
-public class UpgradedObject
+public class UpgradedObject : LoadData
 {
     public int upgrade;
-    public string path;
-
-    GameObject loadedObject;
-
-    public GameObject GetObject()
-    {
-        if (loadedObject == null)
-        {
-            loadedObject = Resources.Load<GameObject>(path);
-        }
-        return loadedObject;
-    }
-
-    /// <summary>
-    /// Drops the reference only; Resources.UnloadUnusedAssets frees the prefab afterwards.
-    /// </summary>
-    public void ClearLoadedObject()
-    {
-        loadedObject = null;
-    }
 }
