@@ -128,6 +128,17 @@ namespace UnityEngine
                         foreach (System.Collections.DictionaryEntry entry in (System.Collections.IDictionary)initial) dictionary.Add(entry.Key, entry.Value);
                     }
                 }
+                // A written-out static constructor runs again, as it does on a fresh start (reflection
+                // will not run it twice, so it is called from emitted code).
+                foreach (Type t in assembly.GetTypes())
+                    if (t.TypeInitializer != null && !t.ContainsGenericParameters && (t.Attributes & TypeAttributes.BeforeFieldInit) == 0)
+                    {
+                        var call = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t, true);
+                        var il = call.GetILGenerator();
+                        il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+                        il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                        ((Action)call.CreateDelegate(typeof(Action)))();
+                    }
             }
         }
 
