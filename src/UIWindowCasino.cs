@@ -102,8 +102,6 @@ public class UIWindowCasino : MonoBehaviour
 
     private void Start()
     {
-        UserSaves.instance.SetAbstractStringState(true, "CasinoTutorCompleted");
-
         if(UserSaves.instance.GetAbstractStringState("CasinoTutorCompleted") == false)
         {
             SetInteractibleButtons(false);
@@ -243,7 +241,7 @@ public class UIWindowCasino : MonoBehaviour
             {
                 listReturn.Add(prizeGroups[i].GetRandomPrize());
                 if (listReturn.Count == slots.Length)
-                    break;
+                    return listReturn.ToArray();
             }
         }
         return listReturn.ToArray();
