@@ -70,6 +70,6 @@ public class CheckInternetTime : MonoBehaviour
         {
             DateTime.TryParse(rawResponse, out dateTime);
         }
-        return dateTime.ToUniversalTime();
+        return dateTime == DateTime.MinValue ? dateTime : dateTime.ToUniversalTime();
     }
 }

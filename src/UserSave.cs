@@ -169,6 +169,11 @@ public class UserSave
 
         isRecervedFirstMoney = other.isRecervedFirstMoney;
 
+        manualZombieKillsAchiev = other.manualZombieKillsAchiev;
+        rewardDay = other.rewardDay;
+        rewardCycleStartDay = other.rewardCycleStartDay;
+        moneyEarnedByFactory = other.moneyEarnedByFactory;
+
         homeUpgrade = other.homeUpgrade;
         wallUpgrade = other.wallUpgrade;
         shopUpgrade = other.shopUpgrade;
@@ -216,6 +221,16 @@ public class UserSave
 
 		this.completedTutorial = new int[other.completedTutorial.Length];
 		System.Array.Copy(other.completedTutorial, this.completedTutorial, other.completedTutorial.Length);
+
+        this.abstractKeys = new string[other.abstractKeys.Length];
+        System.Array.Copy(other.abstractKeys, this.abstractKeys, other.abstractKeys.Length);
+
+        // InstaceWeapon is a class, so each placed weapon is copied too.
+        this.instancedWeapons = new InstaceWeapon[other.instancedWeapons.Length];
+        for (int i = 0; i < this.instancedWeapons.Length; i++)
+        {
+            this.instancedWeapons[i] = new InstaceWeapon(other.instancedWeapons[i].weapon, other.instancedWeapons[i].slot);
+        }
 	}
     public UserSave CloneMe()
     {

@@ -16,7 +16,7 @@ namespace ZombieRanch.Utils {
                     var routine = s_Coroutines[i];
                     if (routine != null) {
                         StartCoroutine(routine);
-                        s_Coroutines.RemoveAt(0);
+                        s_Coroutines.RemoveAt(i);
                         i--;
                     }
                 }

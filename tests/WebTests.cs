@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
+using UnityEngine;
+using Xunit;
+
+// A small HTTP server on this machine that the web stand-in's setting (WEB_SERVER_URL) points at:
+// it keeps each request's path and form fields and answers 200 with a fixed Date header.
+public sealed class LocalServer : IDisposable
+{
+    public static readonly DateTime Date = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc);
+    public readonly ConcurrentQueue<(string path, NameValueCollection form)> Requests = new ConcurrentQueue<(string, NameValueCollection)>();
+    readonly HttpListener listener = new HttpListener();
+
+    public LocalServer()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        Environment.SetEnvironmentVariable("WEB_SERVER_URL", "http://127.0.0.1:" + port);
+        Task.Run(Serve);
+    }
+
+    async Task Serve()
+    {
+        try
+        {
+            while (true)
+            {
+                HttpListenerContext context = await listener.GetContextAsync();
+                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                Requests.Enqueue((context.Request.Url.AbsolutePath, HttpUtility.ParseQueryString(body)));
+                context.Response.Headers["Date"] = Date.ToString("r");
+                context.Response.Close();
+            }
+        }
+        catch (Exception) { } // stopped
+    }
+
+    // Steps frames, with short real waits for the server, until the condition holds.
+    public static bool WaitFor(Func<bool> condition)
+    {
+        for (int i = 0; i < 500 && !condition(); i++) { Host.Frame(); Thread.Sleep(10); }
+        return condition();
+    }
+
+    public void Dispose() => listener.Close();
+}
+
+public class WebTests : GameTest
+{
+    [Fact]
+    public void WebTimeIsTheDateHeaderInUtcAndMinValueOffline()
+    {
+        var clock = Kit.Make<CheckInternetTime>();
+        Assert.Equal(DateTime.MinValue, clock.GetWebTime());
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        try
+        {
+            // West of Greenwich a local MinValue turned to UTC is no longer MinValue.
+            Environment.SetEnvironmentVariable("TZ", "America/New_York");
+            TimeZoneInfo.ClearCachedData();
+            Assert.Equal(DateTime.MinValue, clock.GetWebTime());
+            using var server = new LocalServer();
+            DateTime time = clock.GetWebTime();
+            Assert.Equal(LocalServer.Date, time);
+            Assert.Equal(DateTimeKind.Utc, time.Kind);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    [Fact]
+    public void TesterPostsTheSaveAndTheConfiguredFieldsAndLogsTheErrorWithoutServer()
+    {
+        string log = "";
+        Application.logMessageReceived += (text, stack, type) => log += text + "\n";
+        UserSaves.instance.Money = 321;
+        var tester = Kit.Make<tester>(t =>
+        {
+            t.url = "http://upload.example/saves/up.php";
+            t.wwwFormForTest = new tester.WWWFormBuilder
+            {
+                url = "http://upload.example/test/form.php",
+                fields = new[] { new tester.FieldOfRequest { name = "player", value = "Ann" }, new tester.FieldOfRequest { name = "level", value = "4" } }
+            };
+        });
+        tester.UploadCurrentSaves();
+        tester.UploadDataTo();
+        Host.Frame();
+        Assert.Equal(2, log.Split("Cannot resolve destination host").Length - 1);
+
+        using var server = new LocalServer();
+        tester.UploadCurrentSaves();
+        tester.UploadDataTo();
+        Assert.True(LocalServer.WaitFor(() => server.Requests.Count == 2 && log.Split("Uploaded").Length == 3));
+        var byPath = server.Requests.ToDictionary(r => r.path, r => r.form);
+        Assert.Equal("test", byPath["/saves/up.php"]["name"]);
+        Assert.Equal(tester.descriptionOfSave + " ==== SAVE AS JSON:" + UserSaves.instance.GetSavedDataAsJsonString(), byPath["/saves/up.php"]["data"]);
+        Assert.Contains("\"MoneyCount\":321", byPath["/saves/up.php"]["data"]);
+        Assert.Equal("Ann", byPath["/test/form.php"]["player"]);
+        Assert.Equal("4", byPath["/test/form.php"]["level"]);
+    }
+}
