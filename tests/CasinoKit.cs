@@ -1,11 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -101,40 +96,5 @@ public static class CasinoKit
     {
         var label = Get<TranslatableUIText>(d, "triggerdayTextLabel");
         return Get<Image>(d, "labelReceived").enabled ? 'R' : !label.transform.parent.gameObject.activeSelf ? 'N' : label.id[2];
-    }
-
-    // Steps frames until the condition holds, giving the local web server real time to answer.
-    public static bool Wait(Func<bool> condition)
-    {
-        for (var clock = Stopwatch.StartNew(); clock.ElapsedMilliseconds < 5000; Thread.Sleep(2))
-        {
-            if (condition()) return true;
-            Host.Frame();
-        }
-        return condition();
-    }
-
-    // The machine is online: a local web server (WEB_SERVER_URL) answers 200 to every request.
-    public sealed class Online : IDisposable
-    {
-        readonly HttpListener listener = new HttpListener();
-
-        public Online()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            Environment.SetEnvironmentVariable("WEB_SERVER_URL", url);
-            Task.Run(async () =>
-            {
-                try { while (true) (await listener.GetContextAsync()).Response.Close(); }
-                catch (Exception) { }
-            });
-        }
-
-        public void Dispose() => listener.Close();
     }
 }

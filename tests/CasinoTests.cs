@@ -95,13 +95,13 @@ public class CasinoTests : GameTest
     [Fact]
     public void SpinPackUnpaidAddsNothingApprovedAddsSpinsStampsPushesAndCloses()
     {
-        using var web = new Online();
+        using var web = new LocalServer();
         Host.ApproveStorePurchases(true);
         Host.SignIn(true);
         Start();
         var w = Open<UIWindowBuySpins>(ID_Window.UIWindowBuySpins);
         var pack = w.spinsPacks[0].buttonBuy;
-        Assert.True(Wait(() => pack.gameObject.activeInHierarchy));
+        Assert.True(LocalServer.WaitFor(() => pack.gameObject.activeInHierarchy));
 
         Host.ApproveStorePurchases(false);
         Kit.Click(pack);
@@ -118,20 +118,20 @@ public class CasinoTests : GameTest
     [Fact]
     public void AdFailingGivesTheButtonsBackADeliveredOneAddsSpinsClosesAndStartsTheCooldown()
     {
-        using var web = new Online();
+        using var web = new LocalServer();
         Host.ApproveStorePurchases(true);
         Start();
         var w = Open<UIWindowBuySpins>(ID_Window.UIWindowBuySpins);
         var ad = w.buttonShowADS.buttonBuy;
-        Assert.True(Wait(() => ad.gameObject.activeInHierarchy));
+        Assert.True(LocalServer.WaitFor(() => ad.gameObject.activeInHierarchy));
         Kit.Click(ad);
         Assert.False(ad.interactable || w.buttonClose.interactable);
-        Assert.True(Wait(() => ad.interactable && w.buttonClose.interactable));
+        Assert.True(LocalServer.WaitFor(() => ad.interactable && w.buttonClose.interactable));
         Assert.Equal(0, Save.Spins);
 
         Host.DeliverAds(true);
         Kit.Click(ad);
-        Assert.True(Wait(() => Save.Spins == 3));
+        Assert.True(LocalServer.WaitFor(() => Save.Spins == 3));
         Assert.NotEqual(0, Save.TimePointGetOneSpin);
         Host.Run(1f);
         Assert.False(w);
@@ -154,30 +154,30 @@ public class CasinoTests : GameTest
         Assert.True(Host.RunUntil(() => w.warningMessageObj.activeSelf));
         Assert.False(pack.gameObject.activeInHierarchy);
 
-        using var web = new Online();
+        using var web = new LocalServer();
         Kit.Click(w.buttonCkeckInternet);
         Assert.False(w.buttonCkeckInternet.interactable);
-        Assert.True(Wait(() => w.buttonCkeckInternet.interactable));
+        Assert.True(LocalServer.WaitFor(() => w.buttonCkeckInternet.interactable));
         Assert.True(w.warningMessageObj.activeSelf);
         Assert.False(pack.gameObject.activeInHierarchy);
 
         Host.ApproveStorePurchases(true);
         Kit.Click(w.buttonCkeckInternet);
-        Assert.True(Wait(() => pack.gameObject.activeInHierarchy));
+        Assert.True(LocalServer.WaitFor(() => pack.gameObject.activeInHierarchy));
         Assert.False(w.warningMessageObj.activeSelf);
     }
 
     [Fact]
     public void ResurrectionPackAddsLivesStampsPushesAndClosesAndBuyResCloses()
     {
-        using var web = new Online();
+        using var web = new LocalServer();
         Host.ApproveStorePurchases(true);
         Host.SignIn(true);
         Start();
         int lives = Save.CountResurrection;
         var w = Open<UIWindowBuyResurrection>(ID_Window.UIWindowBuyResurrection);
         var pack = w.selledItems[0].buttonBuy;
-        Assert.True(Wait(() => pack.gameObject.activeInHierarchy));
+        Assert.True(LocalServer.WaitFor(() => pack.gameObject.activeInHierarchy));
         Kit.Click(pack);
         Assert.Equal(lives + 2, Save.CountResurrection);
         Assert.NotEqual(0, Save.TimePointAnyPurchase);
