@@ -478,10 +478,8 @@ public abstract class TapItems : ShopTap
 							if (data.priceUnlock.EnoughForPurchase)
 							{
 
-								// Unlocking a spell first takes priceUnlock, then runs
-								// ExecutePurchase.
-								data.priceUnlock.TakePaid();
-								data.ExecutePurchase();
+								// Unlocking a spell takes priceUnlock and sets grade 0.
+								data.ExecuteUnlock();
 								UpdateUI();
  
 

@@ -43,11 +43,6 @@ public class UIWindowShop : UIWindow
         taps = new ShopTap[] { weaponTap, spellsTap, moneyTap };
     }
 
-    void OnEnable()
-    {
-        
-    }
-
     void OnDestroy()
     {
         currentWeaponSlot = null;
