@@ -140,21 +140,6 @@ static class ShopKit
 
     public static ShopWeaponItem Row(ShopTap tap, int id) => Rows(tap).First(r => r.indexTypeItem == id);
 
-    // A web server on this machine that answers every request: the connection check succeeds.
-    public static System.Net.HttpListener Internet()
-    {
-        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        probe.Start();
-        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
-        var server = new System.Net.HttpListener();
-        server.Prefixes.Add(url);
-        server.Start();
-        System.Threading.Tasks.Task.Run(() => { while (server.IsListening) try { server.GetContext().Response.Close(); } catch { } });
-        Environment.SetEnvironmentVariable("WEB_SERVER_URL", url);
-        return server;
-    }
-
     // Steps frames until the check and the store answered (they answer on later frames).
     public static void Wait(Func<bool> done) => Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(1); return done(); }, 30f));
 }

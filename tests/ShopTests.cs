@@ -201,7 +201,7 @@ public class ShopTests : GameTest
     [Fact]
     public void CoinPackBuysThroughStoreOnlyWhenPaid()
     {
-        using var server = Internet();
+        using var server = new LocalServer();
         Host.ApproveStorePurchases(true);
         Host.SignIn(true);
         var log = new List<string>();
@@ -225,7 +225,7 @@ public class ShopTests : GameTest
         Host.Run(0.1f);
         var tap = Win.moneyTap;
         Assert.True(tap.warningMessageObj.activeSelf && tap.buttonCkeckInternet.interactable);
-        using var server = Internet();
+        using var server = new LocalServer();
         Kit.Click(tap.buttonCkeckInternet);
         Assert.False(tap.buttonCkeckInternet.interactable);
         Wait(() => tap.buttonCkeckInternet.interactable);
@@ -240,7 +240,7 @@ public class ShopTests : GameTest
     [Fact]
     public void ReadyDiscountOpensOfferThatGivesCoinsResurrectionsAndSpins()
     {
-        using var server = Internet();
+        using var server = new LocalServer();
         Host.ApproveStorePurchases(true);
         var pack = OpenCoins()[1];
         Assert.False(pack.iapButton.gameObject.activeSelf);
