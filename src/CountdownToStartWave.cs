@@ -26,10 +26,7 @@ public class CountdownToStartWave : MonoBehaviour
         btnPlay.onClick.RemoveListener(StopTheWait);
         btnPlay.onClick.AddListener(StopTheWait);
         // In season 0, levels 0 and 1 skip the countdown: Update ends the wait on the first frame.
-        if(UserSaves.instance.IndexSelectedSeason == 0 && UserSaves.instance.IndexSelectedLevel < 2)
-        {
-            isTutorial = true;
-        }
+        isTutorial = UserSaves.instance.IndexSelectedSeason == 0 && UserSaves.instance.IndexSelectedLevel < 2;
     }
 
 

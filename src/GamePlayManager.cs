@@ -174,22 +174,15 @@ public class GamePlayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// With resurrections left the game stops and offers one; the defeat window follows if it is
-    /// not taken.
+    /// The game stops and offers a resurrection (with none left, the window offers to buy one);
+    /// the defeat window follows if it is not taken.
     /// </summary>
     public void Defeat()
     {
         uiGamePlay.gameObject.SetActive(false);
 
-        if (UserSaves.instance.CountResurrection > 0)
-        {
-            Time.timeScale = 0;
-            UIFactory.MakeWindow(ID_Window.UIWindowResurrection, OnResurrectionRefused);
-        }
-        else
-        {
-            EndByDefeat();
-        }
+        Time.timeScale = 0;
+        UIFactory.MakeWindow(ID_Window.UIWindowResurrection, OnResurrectionRefused);
     }
 
     void OnResurrectionRefused()
@@ -217,7 +210,7 @@ public class GamePlayManager : MonoBehaviour
 
     /// <summary>
     /// Selects the level after the won one if it is open: the next level of the season, or the
-    /// first of the next season after the last level.
+    /// first of the next season after the last level, announced by the new-season window.
     /// </summary>
     void SelectNextLevel()
     {
@@ -232,6 +225,10 @@ public class GamePlayManager : MonoBehaviour
 
         if (season <= UserSave.maxIndexOfSeason && saves.IsOpened(level, season))
         {
+            if (season != saves.IndexSelectedSeason)
+            {
+                UIFactory.MakeWindow(ID_Window.UIWindowNewSeason);
+            }
             saves.IndexSelectedSeason = season;
             saves.IndexSelectedLevel = level;
         }

@@ -79,15 +79,16 @@ public class ManualKillsScale : MonoBehaviour {
                 Debug.Log (gameObject.name);
                 textProgress.text = i.ToString();
                 imageProgress.sprite = ManualKillsRank[i].rankIcon;
-                // Reads entry i+1, so a match on the last rank goes out of range. Ranks must be
-                // sorted by ascending killsCount.
-                float result = (float)(manualKills - (ManualKillsRank[i].killsCount))/(float)(ManualKillsRank[i+1].killsCount - ManualKillsRank[i].killsCount);
+                // The bar fills from this rank toward entry i+1; on the last rank it is full. Ranks
+                // must be sorted by ascending killsCount.
+                bool isLastRank = i + 1 == ManualKillsRank.Length;
+                float result = isLastRank ? 1f : (float)(manualKills - (ManualKillsRank[i].killsCount))/(float)(ManualKillsRank[i+1].killsCount - ManualKillsRank[i].killsCount);
                 sliderProress.fillAmount = result;
                 Debug.Log(i + " " + currentLevel);
                 currentLevel++;
                 animator.SetBool("LevelUp", true);
                 currentAnimatioTime = animationTme;
-                textKill.text = (ManualKillsRank[i+1].killsCount - manualKills).ToString();
+                textKill.text = isLastRank ? "0" : (ManualKillsRank[i+1].killsCount - manualKills).ToString();
                 break;
             }
             else if ((i + 1 < ManualKillsRank.Length) && manualKills > ManualKillsRank[i].killsCount && manualKills < ManualKillsRank[i + 1].killsCount)
