@@ -14,7 +14,6 @@ public class GamePlayTests : GamePlayTest
         var events = new List<string>();
         GamePlayManager.instance.OnGameStarting += () => events.Add("starting");
         GamePlayManager.instance.OnEnterToGame += () => events.Add("enter");
-        Animator.StringToHash("ToGame");
         Play();
         Host.Frame();
         Assert.False(GamePlayManager.instance.IsMetaGame);
@@ -389,37 +388,20 @@ public class GamePlayTests : GamePlayTest
     [Fact]
     public void EverySecondDefeatInARowTriesAnAdAfterAConnectionCheck()
     {
-        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/";
-        listener.Stop();
-        using var server = new System.Net.HttpListener();
-        server.Prefixes.Add(url);
-        server.Start();
-        int checks = 0;
-        server.BeginGetContext(Answer, null);
-        void Answer(System.IAsyncResult r)
-        {
-            if (!server.IsListening) return;
-            var context = server.EndGetContext(r);
-            System.Threading.Interlocked.Increment(ref checks);
-            context.Response.Close();
-            server.BeginGetContext(Answer, null);
-        }
-        System.Environment.SetEnvironmentVariable("WEB_SERVER_URL", url);
+        using var server = new LocalServer();
         Host.DeliverAds(true);
 
         Level(shooting: false);
         Play();
         FallAndWaitOut();
-        Assert.Equal(0, checks);
+        Assert.Empty(server.Requests);
         Host.Run(2.1f);
         Kit.Click(Window<UIWindowDefeat>().buttonRestart);
         FallAndWaitOut();
         bool Processing() => Object.FindObjectsOfType<UIWindow>().Any(w => w.GetType() == typeof(UIWindow));
         Assert.True(Processing());
-        for (int i = 0; i < 500 && Processing(); i++) { System.Threading.Thread.Sleep(10); Host.Frame(); }
-        Assert.Equal(1, checks);
+        LocalServer.WaitFor(() => !Processing());
+        Assert.Single(server.Requests);
         Assert.False(Processing());
         Host.Run(2f);
         Kit.Click(Window<UIWindowDefeat>().buttonExit);

@@ -1,13 +1,5 @@
 using System;
-using System.Collections.Concurrent;
-using System.Collections.Specialized;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using System.Threading.Tasks;
-using System.Web;
 using UnityEngine;
 using Xunit;
 

@@ -25,7 +25,6 @@ namespace UnityEngine
     {
         readonly List<string> m_Calls = new List<string>();
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-        static Dictionary<int, string> s_Hashes = new Dictionary<int, string>();
 
         // What the scripts told this animator, in order (for example "Play:Idle", "SetTrigger:Shake").
         public IReadOnlyList<string> calls => m_Calls;
@@ -33,11 +32,11 @@ namespace UnityEngine
         public static int StringToHash(string name)
         {
             int hash = name.GetHashCode();
-            s_Hashes[hash] = name;
+            Host.s_AnimatorHashes[hash] = name;
             return hash;
         }
 
-        static string Name(int id) => s_Hashes.TryGetValue(id, out string name) ? name : id.ToString();
+        static string Name(int id) => Host.s_AnimatorHashes.TryGetValue(id, out string name) ? name : id.ToString();
 
         public void Play(string stateName) => m_Calls.Add("Play:" + stateName);
         public void SetTrigger(string name) => m_Calls.Add("SetTrigger:" + name);

@@ -94,6 +94,8 @@ namespace UnityEngine
         static bool IsFramework(string name) =>
             name.StartsWith("System") || name.StartsWith("Microsoft") || name.StartsWith("xunit") || name.StartsWith("testhost") || name == "netstandard" || name == "mscorlib";
 
+        // The names behind Animator.StringToHash, kept over Reset since scripts hash them once.
+        internal static Dictionary<int, string> s_AnimatorHashes = new Dictionary<int, string>();
         static Dictionary<FieldInfo, object> s_Initial = new Dictionary<FieldInfo, object>();
         static HashSet<Assembly> s_Snapshots = new HashSet<Assembly>();
 
