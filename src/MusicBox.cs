@@ -124,12 +124,11 @@ public class MusicBox : MonoBehaviour
             GamePlayManager.instance.OnGameEnded += OnGameEnded;
             GamePlayManager.instance.OnGameStarting += OnGameStarted;
 
-            // Waits for the first base track so playback can begin, then preloads the next track
-            // of each group so a mode switch plays at once.
+            // Waits for the first base track so playback can begin, then preloads the first battle
+            // track so the switch to play plays at once (the next base track loads on that switch).
             yield return StartCoroutine(metaGameMusic.LoadNextTrackAsync(this));
             PlayClip(metaGameMusic.GetLoadedTrack());
 
-            StartCoroutine(metaGameMusic.LoadNextTrackAsync(this));
             StartCoroutine(gamePlayMusic.LoadNextTrackAsync(this));
         }
     }

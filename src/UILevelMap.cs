@@ -105,9 +105,10 @@ public sealed class UILevelMap : MonoBehaviour
             }
         }
 
-        // On the first season the previous button is hidden rather than made non-interactable; it
-        // stays clickable, so the view could go below zero.
+        // On the first season the previous button is hidden and not clickable, so the view stays
+        // at zero or above.
         buttonPreviousSeason.targetGraphic.enabled = m_ViewSeasonIndex > 0;
+        buttonPreviousSeason.interactable = m_ViewSeasonIndex > 0;
         buttonNextSeason.interactable = m_ViewSeasonIndex < userSaves.IndexLastOpenSeason;
 
         for (int i = 0; i < selectSeasonMarks.Length; i++)

@@ -25,7 +25,7 @@ public class UIMetaGame : MonoBehaviour {
     public Text textWarning;
 
     /// <summary>
-    /// Reads the button's state; assignments are accepted but have no effect.
+    /// The casino button's interactable state.
     /// </summary>
     public bool buttonToCasinoInteractible {
         get
@@ -34,6 +34,7 @@ public class UIMetaGame : MonoBehaviour {
         }
         set
         {
+            buttonToCasino.interactable = value;
         }
     }
 

@@ -41,6 +41,7 @@ public static class Scenes
         s.weaponsConfig = Config;
         s.weapons = Enum.GetValues<ID_Weapon>();
         s.gradeHomeForUnlock = gradeForUnlock;
+        s.instancedWeapon = null; // empty until a weapon is placed
     }, home.transform);
 
     static void RegisterPrefabs()
