@@ -310,7 +310,6 @@ public class BaseTests : GameTest
     [Fact]
     public void CameraPansWithinTheBoundsOfTheModeAndSlidesToTheGame()
     {
-        foreach (string trigger in new[] { "ToGame", "ToFactory", "Shake" }) Animator.StringToHash(trigger);
         Scenes.BootGamePlay();
         var camera = CameraController.instance;
         var animator = camera.GetComponentInChildren<Animator>();
