@@ -71,11 +71,11 @@ public class Task_Kill_Clown : TutorialTaskBase {
 		}
 	}
 	void OnChangeCountSpells(ID_Spell id, int count) {
-		// Unsubscribes on the first count change of any spell, so a change to another spell or a
-		// TNT count of 4 or less ends the listening without completing.
-		UserSaves.instance.OnChangeCountSpells -= OnChangeCountSpells;
+		// Listens until the 5 TNT arrive; changes of other spells and smaller TNT counts are
+		// ignored.
 		if(id == ID_Spell.TNT) {
         if(count > 4){
+				UserSaves.instance.OnChangeCountSpells -= OnChangeCountSpells;
 				UIGamePlay.instance.pauseButton.interactable = true;
 				Spawner.instance.StartProgrammSpawn();
 				StopAllCoroutines();

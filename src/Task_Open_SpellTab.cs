@@ -5,6 +5,7 @@ using UnityEngine.UI;
 /// Step that locks the shop except the spells tab and completes when that tab is switched on.
 /// </summary>
 public class Task_Open_SpellTab : TutorialTaskBase {
+	UIWindowShop shop;
 	protected override void Start() {
 		base.Start();
         StartCoroutine(ProgramWork());
@@ -14,7 +15,7 @@ public class Task_Open_SpellTab : TutorialTaskBase {
 
         // Waits briefly so the shop window exists before it is looked up.
         yield return new WaitForSeconds(0.1f);
-        UIWindowShop shop = FindObjectOfType<UIWindowShop>();
+        shop = FindObjectOfType<UIWindowShop>();
 		ShopWeaponItem[] weapons = shop.GetComponentsInChildren<ShopWeaponItem>();
         for (int i = 0; i < weapons.Length; i++)
         {
@@ -34,6 +35,8 @@ public class Task_Open_SpellTab : TutorialTaskBase {
 	}
 	void OnChangeSpellTabState(bool state) {
 		if(state) {
+			// The listener goes with the step, so a later switch to the tab does not call it.
+			shop.spellsTap.toggleTap.onValueChanged.RemoveListener(OnChangeSpellTabState);
 			CallBackAndDestroy();
 		}
 	}

@@ -45,8 +45,10 @@ public class Task_Weapon_slot : TutorialClickButton {
 	}
 	protected override void OnDestroy() {
 		base.OnDestroy();
-		// Saves progress and re-initialises the slot because its listeners were replaced.
+		// Saves progress and re-initialises the slot because its listeners were replaced; the
+		// step's own listener goes first, so a later click opens the shop once.
 		UserSaves.instance.Save();
+		button.onClick.RemoveListener(OnButtonSlotClick);
 		Home.instance.firstWeaponSlot.Init();
 	}
 }
