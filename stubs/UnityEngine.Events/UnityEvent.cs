@@ -25,7 +25,6 @@ namespace UnityEngine.Events
         }
 
         public void RemoveAllListeners() => Calls.Clear();
-        public int GetListenerCount() => Calls.Count;
     }
 
     [Serializable]

@@ -14,7 +14,6 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.m_Transform;
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
         public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
 
@@ -26,7 +25,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>();
     }
 
     public class Behaviour : Component
@@ -56,12 +54,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var method = Engine.FindMethod(GetType(), methodName);
-            return method == null ? null : StartCoroutine((IEnumerator)method.Invoke(this, null));
-        }
-
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine, null);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
         public void StopAllCoroutines() => Engine.StopCoroutine(this, null, null);
@@ -70,7 +62,5 @@ namespace UnityEngine
         public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

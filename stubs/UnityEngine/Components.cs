@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Enabled = true;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public int sortingOrder { get; set; }
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -41,8 +40,8 @@ namespace UnityEngine
         public void Play(string stateName) => m_Calls.Add("Play:" + stateName);
         public void SetTrigger(string name) => m_Calls.Add("SetTrigger:" + name);
         public void SetTrigger(int id) => SetTrigger(Name(id));
-        public void SetBool(string name, bool value) { m_Bools[name] = value; m_Calls.Add("SetBool:" + name + "=" + value); }
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool value) && value;
+        public void SetBool(string name, bool value) { m_Bools[name] = value; m_Calls.Add("SetBool:" + name + "=" + value); }
     }
 
     public class AudioSource : Behaviour
@@ -50,12 +49,10 @@ namespace UnityEngine
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
         [SerializeField] bool m_Mute;
-        [SerializeField] bool m_Loop;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public bool mute { get => m_Mute; set => m_Mute = value; }
-        public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
 
@@ -81,7 +78,7 @@ namespace UnityEngine
             get
             {
                 var cameras = FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled).ToList();
-                return cameras.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cameras.FirstOrDefault();
+                return cameras.FirstOrDefault(c => c.gameObject.CompareTag("MainCamera")) ?? cameras.FirstOrDefault();
             }
         }
 

@@ -60,13 +60,10 @@ namespace UnityEngine
         bool m_Done;
         public bool isDone => m_Done;
         public float progress => m_Done ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             m_Done = true;
-            completed?.Invoke(this);
         }
     }
 

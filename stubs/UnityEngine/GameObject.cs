@@ -105,14 +105,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var result = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                result.AddRange(t.m_GameObject.GetComponents<T>());
-            return result.ToArray();
-        }
-
         public static GameObject Find(string name) =>
             Engine.SceneObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
     }

@@ -11,18 +11,15 @@ namespace UnityEngine
         static float s_TimeScale = 1f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = Math.Max(0f, value); }
 
         internal static void Advance(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
             deltaTime = dt * s_TimeScale;
             time += deltaTime;
@@ -33,7 +30,6 @@ namespace UnityEngine
     {
         public static int width { get; internal set; } = 1080;
         public static int height { get; internal set; } = 1920;
-        public static float dpi => 320f;
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
@@ -56,12 +52,8 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
         public static Touch[] touches => (Touch[])s_Touches.Clone();
-        public static int touchCount => s_Touches.Length;
-        public static Touch GetTouch(int index) => s_Touches[index];
         public static bool GetMouseButton(int button) => s_Held.Contains(button);
         public static bool GetMouseButtonDown(int button) => s_Down.Contains(button);
-        public static bool GetMouseButtonUp(int button) => s_Up.Contains(button);
-        public static bool GetKey(KeyCode key) => s_KeysHeld.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_KeysDown.Contains(key);
 
         internal static void SetMouseButton(int button, bool pressed)
@@ -99,12 +91,10 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
     }
 

@@ -58,6 +58,13 @@ namespace UnityEngine
             Engine.ParentChanged(m_GameObject, was);
         }
 
+        public Transform Find(string name)
+        {
+            foreach (Transform child in m_Children)
+                if (child.name == name) return child;
+            return null;
+        }
+
         public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
@@ -70,20 +77,6 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public Transform Find(string name)
-        {
-            foreach (Transform child in m_Children)
-                if (child.name == name) return child;
-            return null;
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if (t == parent) return true;
-            return false;
-        }
     }
 
     public class RectTransform : Transform
@@ -97,7 +90,6 @@ namespace UnityEngine
         public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
         public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 
         // The size is the parent's anchored span plus sizeDelta, as Unity lays it out.
         public Rect rect
