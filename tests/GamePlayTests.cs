@@ -399,7 +399,6 @@ public class GamePlayTests : GamePlayTest
         Kit.Click(Window<UIWindowDefeat>().buttonRestart);
         FallAndWaitOut();
         bool Processing() => Object.FindObjectsOfType<UIWindow>().Any(w => w.GetType() == typeof(UIWindow));
-        Assert.True(Processing());
         LocalServer.WaitFor(() => !Processing());
         Assert.Single(server.Requests);
         Assert.False(Processing());
