@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
@@ -10,8 +11,6 @@ using System.Linq;
 public class UserSaves
 {
     private const string keySavePrefs = "savedData";
-    // Kept in its own key as well; CheckUpdateSaveKeys seeds it from the default save.
-    private const string keyPlayerAdExperience = "playerAdExperience";
     private const string pathToDefaultSave = "DefaultSave";
 
     private static UserSaves s_Instance;
@@ -119,295 +118,134 @@ public class UserSaves
     }
 
     //==================
-    // Consumable
+    // Values of the save: a change is saved, then its event is raised
     //-----------------
+    /// <summary>
+    /// Writes value into the save's field and saves; false when the field already held it.
+    /// </summary>
+    bool Change<T>(ref T field, T value)
+    {
+        if (EqualityComparer<T>.Default.Equals(field, value))
+        {
+            return false;
+        }
+        field = value;
+        Save();
+        return true;
+    }
+
     public int Money
     {
         get { return savedData.MoneyCount; }
-        set
-        {
-            if (savedData.MoneyCount != value)
-            {
-                savedData.MoneyCount = value;
-                Save();
-                OnMoneyChanged?.Invoke();
-            }
-        }
+        set { if (Change(ref savedData.MoneyCount, value)) OnMoneyChanged?.Invoke(); }
     }
 
     public int Spins
     {
         get { return savedData.Spins; }
-        set
-        {
-            if (savedData.Spins != value)
-            {
-                savedData.Spins = value;
-                Save();
-                OnSpinsChanged?.Invoke();
-            }
-        }
+        set { if (Change(ref savedData.Spins, value)) OnSpinsChanged?.Invoke(); }
     }
 
     public int CountResurrection
     {
         get { return savedData.ResurrectionCount; }
-        set
-        {
-            if (savedData.ResurrectionCount != value)
-            {
-                savedData.ResurrectionCount = value;
-                Save();
-                OnResurrectionChanged?.Invoke();
-            }
-        }
+        set { if (Change(ref savedData.ResurrectionCount, value)) OnResurrectionChanged?.Invoke(); }
     }
 
     public int MoneyEarnedByFactory
     {
         get { return savedData.moneyEarnedByFactory; }
-        set
-        {
-            if (savedData.moneyEarnedByFactory != value)
-            {
-                savedData.moneyEarnedByFactory = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.moneyEarnedByFactory, value); }
     }
 
-    public bool IsRecervedFirstMoney
-    {
-        get { return savedData.isRecervedFirstMoney; }
-        set
-        {
-            if (savedData.isRecervedFirstMoney != value)
-            {
-                savedData.isRecervedFirstMoney = value;
-                Save();
-            }
-        }
-    }
-
-    //==================
-    // Upgrades of the meta game
-    //-----------------
     public int HomeUpgrade
     {
         get { return savedData.homeUpgrade; }
-        set
-        {
-            if (savedData.homeUpgrade != value)
-            {
-                savedData.homeUpgrade = value;
-                Save();
-                OnChangeHomeGrade?.Invoke(value);
-            }
-        }
+        set { if (Change(ref savedData.homeUpgrade, value)) OnChangeHomeGrade?.Invoke(value); }
     }
 
     public int WallUpgrade
     {
         get { return savedData.wallUpgrade; }
-        set
-        {
-            if (savedData.wallUpgrade != value)
-            {
-                savedData.wallUpgrade = value;
-                Save();
-                OnChangeWallGrade?.Invoke(value);
-            }
-        }
+        set { if (Change(ref savedData.wallUpgrade, value)) OnChangeWallGrade?.Invoke(value); }
     }
 
     public int ShopUpgrade
     {
         get { return savedData.shopUpgrade; }
-        set
-        {
-            if (savedData.shopUpgrade != value)
-            {
-                savedData.shopUpgrade = value;
-                Save();
-                OnChangeShopGrade?.Invoke(value);
-            }
-        }
+        set { if (Change(ref savedData.shopUpgrade, value)) OnChangeShopGrade?.Invoke(value); }
     }
 
     public int FactoryUpgrade
     {
         get { return savedData.factoryUpgrade; }
-        set
-        {
-            if (savedData.factoryUpgrade != value)
-            {
-                savedData.factoryUpgrade = value;
-                Save();
-                OnChangeFactoryGrade?.Invoke(value);
-            }
-        }
+        set { if (Change(ref savedData.factoryUpgrade, value)) OnChangeFactoryGrade?.Invoke(value); }
     }
 
     public int CountBoxes
     {
         get { return savedData.countBoxes; }
-        set
-        {
-            if (savedData.countBoxes != value)
-            {
-                savedData.countBoxes = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.countBoxes, value); }
     }
 
     public int CountBottels
     {
         get { return savedData.countBottels; }
-        set
-        {
-            if (savedData.countBottels != value)
-            {
-                savedData.countBottels = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.countBottels, value); }
     }
 
-    //==================
-    // Time points (FileTime ticks)
-    //-----------------
+    // Time points are FileTime ticks.
     public long TimePointStopFactoryWork
     {
         get { return savedData.timePointStopFactoryWork; }
-        set
-        {
-            if (savedData.timePointStopFactoryWork != value)
-            {
-                savedData.timePointStopFactoryWork = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.timePointStopFactoryWork, value); }
     }
 
     public long TimePointGetOneSpin
     {
         get { return savedData.timePointGetOneSpin; }
-        set
-        {
-            if (savedData.timePointGetOneSpin != value)
-            {
-                savedData.timePointGetOneSpin = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.timePointGetOneSpin, value); }
     }
 
     public long TimePointAnyPurchase
     {
         get { return savedData.timePointAnyPurchase; }
-        set
-        {
-            if (savedData.timePointAnyPurchase != value)
-            {
-                savedData.timePointAnyPurchase = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.timePointAnyPurchase, value); }
     }
 
     public long TimePointPurchaseSTOCK_0
     {
         get { return savedData.timePointPurchaseSTOCK_0; }
-        set
-        {
-            if (savedData.timePointPurchaseSTOCK_0 != value)
-            {
-                savedData.timePointPurchaseSTOCK_0 = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.timePointPurchaseSTOCK_0, value); }
     }
 
     public long TimePointPurchaseSTOCK_1
     {
         get { return savedData.timePointPurchaseSTOCK_1; }
-        set
-        {
-            if (savedData.timePointPurchaseSTOCK_1 != value)
-            {
-                savedData.timePointPurchaseSTOCK_1 = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.timePointPurchaseSTOCK_1, value); }
     }
 
     public long TimePointPurchaseSTOCK_2
     {
         get { return savedData.timePointPurchaseSTOCK_2; }
-        set
-        {
-            if (savedData.timePointPurchaseSTOCK_2 != value)
-            {
-                savedData.timePointPurchaseSTOCK_2 = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.timePointPurchaseSTOCK_2, value); }
     }
 
     public long TimePointPurchaseSTOCK_3
     {
         get { return savedData.timePointPurchaseSTOCK_3; }
-        set
-        {
-            if (savedData.timePointPurchaseSTOCK_3 != value)
-            {
-                savedData.timePointPurchaseSTOCK_3 = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.timePointPurchaseSTOCK_3, value); }
     }
 
     public long TimePointPurchaseSTOCK_5
     {
         get { return savedData.timePointPurchaseSTOCK_5; }
-        set
-        {
-            if (savedData.timePointPurchaseSTOCK_5 != value)
-            {
-                savedData.timePointPurchaseSTOCK_5 = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.timePointPurchaseSTOCK_5, value); }
     }
 
-    //==================
-    // Daily reward, achievements, ads, language
-    //-----------------
     public int RewardDay
     {
         get { return savedData.rewardDay; }
-        set
-        {
-            if (savedData.rewardDay != value)
-            {
-                savedData.rewardDay = value;
-                Save();
-            }
-        }
-    }
-
-    public int RewardCycleStartDay
-    {
-        get { return savedData.rewardCycleStartDay; }
-        set
-        {
-            if (savedData.rewardCycleStartDay != value)
-            {
-                savedData.rewardCycleStartDay = value;
-                Save();
-            }
-        }
     }
 
     public int ManualKills
@@ -422,31 +260,10 @@ public class UserSaves
         OnManualKilled?.Invoke();
     }
 
-    public int PlayerAdExperience
-    {
-        get { return PlayerPrefs.GetInt(keyPlayerAdExperience, savedData.playerAdExperience); }
-        set
-        {
-            if (PlayerAdExperience != value)
-            {
-                savedData.playerAdExperience = value;
-                PlayerPrefs.SetInt(keyPlayerAdExperience, value);
-                Save();
-            }
-        }
-    }
-
     public string CurrentLanguage
     {
         get { return savedData.currentLanguage; }
-        set
-        {
-            if (savedData.currentLanguage != value)
-            {
-                savedData.currentLanguage = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.currentLanguage, value); }
     }
 
     //==================
@@ -455,55 +272,25 @@ public class UserSaves
     public int IndexLastOpenLevel
     {
         get { return savedData.indexLastOpenLevel; }
-        set
-        {
-            if (savedData.indexLastOpenLevel != value)
-            {
-                savedData.indexLastOpenLevel = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.indexLastOpenLevel, value); }
     }
 
     public int IndexLastOpenSeason
     {
         get { return savedData.indexLastOpenSeason; }
-        set
-        {
-            if (savedData.indexLastOpenSeason != value)
-            {
-                savedData.indexLastOpenSeason = value;
-                Save();
-            }
-        }
+        set { Change(ref savedData.indexLastOpenSeason, value); }
     }
 
     public int IndexSelectedLevel
     {
         get { return savedData.indexSelectedLevel; }
-        set
-        {
-            if (savedData.indexSelectedLevel != value)
-            {
-                savedData.indexSelectedLevel = value;
-                Save();
-                OnChangeSelectedLevel?.Invoke(value);
-            }
-        }
+        set { if (Change(ref savedData.indexSelectedLevel, value)) OnChangeSelectedLevel?.Invoke(value); }
     }
 
     public int IndexSelectedSeason
     {
         get { return savedData.indexSelectedSeason; }
-        set
-        {
-            if (savedData.indexSelectedSeason != value)
-            {
-                savedData.indexSelectedSeason = value;
-                Save();
-                OnChangeSelectedSeason?.Invoke(value);
-            }
-        }
+        set { if (Change(ref savedData.indexSelectedSeason, value)) OnChangeSelectedSeason?.Invoke(value); }
     }
 
     public void OpenNextLevel()
@@ -529,11 +316,6 @@ public class UserSaves
     public int GetCountStarsForLevel(int level, int season)
     {
         return savedData.GetCountStarsForLevel(level, season);
-    }
-
-    public int GetCountRecervedStarsEver()
-    {
-        return savedData.GetCountRecervedStarsEver();
     }
 
     public void SetCountStarsForLevel(int level, int season, byte countStars)
@@ -606,18 +388,6 @@ public class UserSaves
         }
     }
 
-    public void ReplaceInstancedWeapon(ID_Weapon weapon, ID_SlotWeapon oldSlot, ID_SlotWeapon newSlot)
-    {
-        savedData.ReplaceInstancedWeapon(weapon, oldSlot, newSlot);
-        Save();
-        OnInstanceWeapon?.Invoke();
-    }
-
-    public InstaceWeapon GetInstancedWeapon(int index)
-    {
-        return savedData.GetInstancedWeapon(index);
-    }
-
     public bool IsSlotContainsInstancedWeapon(ID_SlotWeapon slot)
     {
         return savedData.IsSlotContainsInstancedWeapon(slot);
@@ -681,14 +451,6 @@ public class UserSaves
     public int CountSpellsSlots
     {
         get { return savedData.countSpellsSlots; }
-        set
-        {
-            if (savedData.countSpellsSlots != value)
-            {
-                savedData.countSpellsSlots = value;
-                Save();
-            }
-        }
     }
 
     public ID_Spell[] SelectedSpells

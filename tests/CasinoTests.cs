@@ -195,7 +195,7 @@ public class CasinoTests : GameTest
     [Fact]
     public void BonusShowsTheDaysAroundTheSavedDayAndCollectingGivesItsRewardsAndBringsTheHubBack()
     {
-        Save.RewardDay = 3;
+        Save.savedData.rewardDay = 3;
         int money = Save.Money, spins = Save.Spins, lives = Save.CountResurrection;
         Start(build: () => Kit.Make<UIMetaGame>());
         UIMetaGame.instance.gameObject.SetActive(false);

@@ -56,9 +56,9 @@ public class SaveTests : GameTest
         s.SetCountStarsForLevel(4, 0, 1);
         s.SetCountStarsForLevel(5, 2, 3);
         Assert.Equal(2, s.GetCountStarsForLevel(4, 0));
-        Assert.Equal(5, s.GetCountRecervedStarsEver());
+        Assert.Equal(5, s.savedData.GetCountRecervedStarsEver());
         Restart();
-        Assert.Equal((1, 1, 5), (UserSaves.instance.IndexLastOpenLevel, UserSaves.instance.IndexLastOpenSeason, UserSaves.instance.GetCountRecervedStarsEver()));
+        Assert.Equal((1, 1, 5), (UserSaves.instance.IndexLastOpenLevel, UserSaves.instance.IndexLastOpenSeason, UserSaves.instance.savedData.GetCountRecervedStarsEver()));
     }
 
     [Fact]
@@ -67,9 +67,9 @@ public class SaveTests : GameTest
         UserSaves.instance.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.FirstSlot);
         UserSaves.instance.SetAbstractStringState(true, "seen");
         UserSaves.instance.SetTutorialAsCompleted(2);
-        UserSaves.instance.RewardDay = 3;
         UserSaves.instance.MoneyEarnedByFactory = 40;
         UserSave save = UserSaves.instance.savedData;
+        save.rewardDay = 3;
         save.manualZombieKillsAchiev = save.rewardCycleStartDay = 1;
         string json = JsonUtility.ToJson(save);
         UserSave clone = save.CloneMe();
@@ -95,10 +95,10 @@ public class SaveTests : GameTest
         PlayerPrefs.SetString("savedData", JsonUtility.ToJson(old));
         Restart();
         Assert.Equal(new[] { 0, 3, -1, -1, -1, -1, -1, -1 }, UserSaves.instance.savedData.weaponsUpgrade);
-        Assert.Equal(0, UserSaves.instance.PlayerAdExperience); // seeded from the default save
-        UserSaves.instance.PlayerAdExperience = 4;
+        Assert.Equal(0, PlayerPrefs.GetInt("playerAdExperience", -9)); // seeded from the default save
+        PlayerPrefs.SetInt("playerAdExperience", 4);
         Restart();
-        Assert.Equal(4, UserSaves.instance.PlayerAdExperience);
+        Assert.Equal(4, PlayerPrefs.GetInt("playerAdExperience", -9));
         Assert.Equal(8, UserSaves.instance.savedData.weaponsUpgrade.Length);
     }
 
