@@ -127,7 +127,7 @@ public class FactoryUI : MonoBehaviour
         }
         else
         {
-            OpenShopWithMoneyTab();
+            Shop.OpenShopWithMoneyTab();
         }
     }
 
@@ -156,7 +156,7 @@ public class FactoryUI : MonoBehaviour
         }
         else
         {
-            OpenShopWithMoneyTab();
+            Shop.OpenShopWithMoneyTab();
         }
     }
 
@@ -209,15 +209,5 @@ public class FactoryUI : MonoBehaviour
         {
             textPriceUpgrade.text = pricesUpgrade[grade].ToString();
         }
-    }
-
-    /// <summary>
-    /// The base's UI hides while the shop is open; the shop shows it again when it closes.
-    /// </summary>
-    void OpenShopWithMoneyTab()
-    {
-        CameraController.instance.SetPaused(true);
-        UIMetaGame.SetVisableUIMetaGame(false);
-        UIWindowShop.OpenWindowWithMoneyTab(() => { CameraController.instance.SetPaused(false); });
     }
 }

@@ -73,10 +73,19 @@ public class Shop : MonoBehaviour
         }
         else if (isOpenShopIfNotMoney)
         {
-            CameraController.instance.SetPaused(true);
-            UIMetaGame.SetVisableUIMetaGame(false);
-            UIWindowShop.OpenWindowWithMoneyTab(() => { CameraController.instance.SetPaused(false); });
+            OpenShopWithMoneyTab();
         }
+    }
+
+    /// <summary>
+    /// For a purchase in the base without enough money: the base's UI hides while the shop is
+    /// open on the coins tab; the shop shows it again when it closes.
+    /// </summary>
+    public static void OpenShopWithMoneyTab()
+    {
+        CameraController.instance.SetPaused(true);
+        UIMetaGame.SetVisableUIMetaGame(false);
+        UIWindowShop.OpenWindowWithMoneyTab(() => { CameraController.instance.SetPaused(false); });
     }
 
     void OnChangeShopGrade(int newGrade)

@@ -52,7 +52,7 @@ public class UIWall : MonoBehaviour
         }
         else
         {
-            OpenShopWithMoneyTab();
+            Shop.OpenShopWithMoneyTab();
         }
     }
 
@@ -71,15 +71,5 @@ public class UIWall : MonoBehaviour
         {
             textPrice.text = pricesUpgrade[grade + 1].ToString();
         }
-    }
-
-    /// <summary>
-    /// The base's UI hides while the shop is open; the shop shows it again when it closes.
-    /// </summary>
-    void OpenShopWithMoneyTab()
-    {
-        CameraController.instance.SetPaused(true);
-        UIMetaGame.SetVisableUIMetaGame(false);
-        UIWindowShop.OpenWindowWithMoneyTab(() => { CameraController.instance.SetPaused(false); });
     }
 }
