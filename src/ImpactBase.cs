@@ -18,6 +18,26 @@ public class ImpactBase : MonoBehaviour
     [HideInInspector]
     public float powerMod = 1;
 
+    /// <summary>
+    /// Spawns an impact prefab at position and gives its impacts and spawners the power.
+    /// </summary>
+    public static void Spawn(GameObject prefabImpact, Vector3 position, float powerMod)
+    {
+        GameObject impact = Instantiate(prefabImpact, position, Quaternion.identity);
+
+        ImpactBase[] impactBases = impact.GetComponentsInChildren<ImpactBase>();
+        for (int i = 0; i < impactBases.Length; i++)
+        {
+            impactBases[i].powerMod = powerMod;
+        }
+
+        ObjectSpawner[] spawners = impact.GetComponentsInChildren<ObjectSpawner>();
+        for (int i = 0; i < spawners.Length; i++)
+        {
+            spawners[i].powerMod = powerMod;
+        }
+    }
+
     IEnumerator Start()
     {
         if (duration <= 0)

@@ -50,19 +50,7 @@ public class Projectile : MonoBehaviour
     {
         if (prefabImpact != null)
         {
-            GameObject impact = Instantiate(prefabImpact, target, Quaternion.identity);
-
-            ImpactBase[] impactBases = impact.GetComponentsInChildren<ImpactBase>();
-            for (int i = 0; i < impactBases.Length; i++)
-            {
-                impactBases[i].powerMod = modPower;
-            }
-
-            ObjectSpawner[] spawners = impact.GetComponentsInChildren<ObjectSpawner>();
-            for (int i = 0; i < spawners.Length; i++)
-            {
-                spawners[i].powerMod = modPower;
-            }
+            ImpactBase.Spawn(prefabImpact, target, modPower);
         }
         else
         {

@@ -35,20 +35,7 @@ public class TriggerInvoker : MonoBehaviour
 
     void InvokeImpact()
     {
-        GameObject impact = Instantiate(prefabImpact, transform.position, Quaternion.identity);
-
-        ImpactBase[] impactBases = impact.GetComponentsInChildren<ImpactBase>();
-        for (int i = 0; i < impactBases.Length; i++)
-        {
-            impactBases[i].powerMod = powerMod;
-        }
-
-        ObjectSpawner[] spawners = impact.GetComponentsInChildren<ObjectSpawner>();
-        for (int i = 0; i < spawners.Length; i++)
-        {
-            spawners[i].powerMod = powerMod;
-        }
-
+        ImpactBase.Spawn(prefabImpact, transform.position, powerMod);
         SceneObjectsRegistry.instance.RemoveTrigeredSpell(this);
         // Off before the destroy at the end of the frame, so it cannot fire twice.
         enabled = false;
