@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -63,11 +62,11 @@ public class GunBase : MonoBehaviour
         if (isWeaponControlledManually && !manualControlDisable)
         {
             // After the release the guns hold fire until the UI switches back to auto.
-            target = isManualShooting ? FindNearestZombie(aimWorldPosition, radiusManualHit) : null;
+            target = isManualShooting ? SceneObjectsRegistry.instance.FindNearestZombie(aimWorldPosition, radiusManualHit) : null;
         }
         else
         {
-            target = FindNearestZombie(transform.position, DistanceAttack);
+            target = SceneObjectsRegistry.instance.FindNearestZombie(transform.position, DistanceAttack);
         }
 
         if (target != null)
@@ -111,22 +110,5 @@ public class GunBase : MonoBehaviour
             screenPosition.y += GamePlayManager.instance.DeltaManualAim;
             return CameraController.instance.ScreenToWorldPoint(screenPosition);
         }
-    }
-
-    static Zombie FindNearestZombie(Vector2 center, float radius)
-    {
-        List<Zombie> zombies = SceneObjectsRegistry.instance.zombies;
-        Zombie nearest = null;
-        float nearestDistance = radius;
-        for (int i = 0; i < zombies.Count; i++)
-        {
-            float distance = Vector2.Distance(center, zombies[i].transform.position);
-            if (distance <= nearestDistance)
-            {
-                nearest = zombies[i];
-                nearestDistance = distance;
-            }
-        }
-        return nearest;
     }
 }

@@ -54,19 +54,7 @@ public class Projectile : MonoBehaviour
         }
         else
         {
-            Zombie nearest = null;
-            float nearestDistance = radiusHit;
-            for (int i = 0; i < SceneObjectsRegistry.instance.zombies.Count; i++)
-            {
-                Zombie zombie = SceneObjectsRegistry.instance.zombies[i];
-                float distance = Vector2.Distance(target, zombie.transform.position);
-                if (distance <= nearestDistance)
-                {
-                    nearest = zombie;
-                    nearestDistance = distance;
-                }
-            }
-
+            Zombie nearest = SceneObjectsRegistry.instance.FindNearestZombie(target, radiusHit);
             if (nearest != null)
             {
                 nearest.damageReceiver.TakeDamage(damage * modPower);

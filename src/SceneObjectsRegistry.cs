@@ -47,6 +47,25 @@ public class SceneObjectsRegistry : MonoBehaviour
         CallEventChangeCount();
     }
 
+    /// <summary>
+    /// The zombie nearest to center within radius, or null.
+    /// </summary>
+    public Zombie FindNearestZombie(Vector2 center, float radius)
+    {
+        Zombie nearest = null;
+        float nearestDistance = radius;
+        for (int i = 0; i < zombies.Count; i++)
+        {
+            float distance = Vector2.Distance(center, zombies[i].transform.position);
+            if (distance <= nearestDistance)
+            {
+                nearest = zombies[i];
+                nearestDistance = distance;
+            }
+        }
+        return nearest;
+    }
+
     public void ClearScene()
     {
         // Copied to an array first, since destroying objects may change allZombies while it is
