@@ -46,13 +46,12 @@ public class Spawner : MonoBehaviour
     bool isSpawnComplete;
     int countSpawned;
     int countTotal;
-    float progressSpawnProgramm;
 
     /// <summary>
     /// While paused no time counts toward the next spawn.
     /// </summary>
     public bool IsPaused { get { return isPaused; } set { isPaused = value; } }
-    public float ProgressSpawnProgramm { get { return progressSpawnProgramm; } }
+    public float ProgressSpawnProgramm { get { return countTotal == 0 ? 0 : (float)countSpawned / countTotal; } }
     public bool IsSpawnComplete { get { return isSpawnComplete; } }
 
     LevelProgramm selectedProgramm
@@ -87,14 +86,12 @@ public class Spawner : MonoBehaviour
         StopAllCoroutines();
         isSpawnComplete = false;
         countSpawned = 0;
-        progressSpawnProgramm = 0;
     }
 
     IEnumerator ProgrammSpawn(LevelProgramm programm)
     {
         isSpawnComplete = false;
         countSpawned = 0;
-        progressSpawnProgramm = 0;
         countTotal = 0;
         for (int w = 0; w < programm.waves.Length; w++)
         {
@@ -117,7 +114,6 @@ public class Spawner : MonoBehaviour
                     yield return WaitUnpaused(group.delaySpawn);
                     Spawn(group.type);
                     countSpawned++;
-                    progressSpawnProgramm = (float)countSpawned / countTotal;
                 }
             }
         }
