@@ -41,7 +41,7 @@ namespace UnityEngine.Networking
             m_Operation = new UnityWebRequestAsyncOperation();
             m_Task = WebServer.Send(m_Method, m_Url, m_Form);
             if (m_Task == null) Finish(WebResponse.Failed("Cannot resolve destination host"));
-            else ServicePump.Add(() => isDone);
+            else Engine.AddJob(() => isDone);
             return m_Operation;
         }
 

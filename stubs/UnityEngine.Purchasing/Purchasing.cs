@@ -48,7 +48,7 @@ namespace UnityEngine.Purchasing
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            ServicePump.Add(() =>
+            Engine.AddJob(() =>
             {
                 if (s_Approve)
                 {

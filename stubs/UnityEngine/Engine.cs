@@ -21,6 +21,7 @@ namespace UnityEngine
         static List<KeyValuePair<Object, float>> s_DelayedDestroy = new List<KeyValuePair<Object, float>>();
         static List<Object> s_DestroyQueue = new List<Object>();
         static List<GameObject> s_PendingWake = new List<GameObject>();
+        static List<KeyValuePair<int, Func<bool>>> s_Jobs = new List<KeyValuePair<int, Func<bool>>>();
         static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
         static bool s_InEndOfFrame;
         internal static int s_BuildDepth;
@@ -363,6 +364,18 @@ namespace UnityEngine
             }
         }
 
+        // ---- jobs of the outside services ----
+        // A service that answers later (the store's initialisation, a web request's completion)
+        // adds a job: it runs on the main thread once a frame, from the frame after it was added,
+        // until it returns true.
+        internal static void AddJob(Func<bool> job) => s_Jobs.Add(new KeyValuePair<int, Func<bool>>(Time.frameCount, job));
+
+        static void RunJobs()
+        {
+            foreach (var job in s_Jobs.ToArray())
+                if (job.Key < Time.frameCount && job.Value()) s_Jobs.Remove(job);
+        }
+
         // ---- frame ----
         static void RunStarts()
         {
@@ -390,6 +403,7 @@ namespace UnityEngine
             Time.Advance(dt);
             RunStarts();
             Send("Update");
+            RunJobs();
             RunInvokes();
             RunCoroutines(false);
             Send("LateUpdate");
