@@ -163,6 +163,7 @@ public abstract class TapItems : ShopTap
 				uiCurrentSlot.barRadius.fillAmount = data.currentUpgrade.previousFillAmountRadiusBar;
 				uiCurrentSlot.barNextRadius.fillAmount = data.currentUpgrade.fillAmountRadiusBar;
 				uiCurrentSlot.textRadius.text = data.currentUpgrade.textRadius;
+				uiCurrentSlot.upgradeCost.text = data.currentUpgrade.price.price.ToString();
 
 				// At max level, the "next" bars are zeroed and the upgrade button is hidden. Any
 				// level from 0 up to max gets a live upgrade button. Locked items (-1) fall to
@@ -299,9 +300,6 @@ public abstract class TapItems : ShopTap
 					item.barRadius.fillAmount = data.currentUpgrade.fillAmountRadiusBar;
 					item.barNextRadius.fillAmount = 0;
 
-					// The slot panel's upgrade cost is rewritten by every owned weapon row drawn,
-					// not only by the equipped one.
-					uiCurrentSlot.upgradeCost.text = data.currentUpgrade.price.price.ToString();
 					switch (n)
 					{
 						case int nn when nn >= data.indexMaxUpgrade:

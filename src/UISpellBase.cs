@@ -62,6 +62,7 @@ public class UISpellBase : MonoBehaviour
             // The overlay drains from 1 to 0 over timeReload seconds; progressReload is elapsed
             // time divided by timeReload.
             reloadIndicator.fillAmount = 1 - progressReload;
+            isReloaded = progressReload < 1;
         }
     }
 
@@ -155,8 +156,8 @@ public class UISpellBase : MonoBehaviour
 
     public void SetActiveContent(bool active)
     {
-        // Deactivating stops Update and any running Reload coroutine, so isReloaded can stay true
-        // after reactivation.
+        // Deactivating stops Update and any running Reload coroutine; Update ends the reload once
+        // its time has passed.
         gameObject.SetActive(active);
     }
 

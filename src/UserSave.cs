@@ -402,18 +402,17 @@ public class UserSave
 
     /// <summary>
     /// After the last level (14) the level index wraps to 0; the season advances only when the
-    /// player is on the newest season, and stops at 9. Example: level 14 of season 2 while season 2
-    /// is selected gives level 0, season 3.
+    /// player is on the newest season. At the last season (9) the last level stays open. Example:
+    /// level 14 of season 2 while season 2 is selected gives level 0, season 3.
     /// </summary>
     public void OpenNextLevel()
     {
-        if (this.indexLastOpenLevel == maxIndexOfLevel)
+        if (this.indexLastOpenLevel == maxIndexOfLevel && this.indexLastOpenSeason < maxIndexOfSeason)
         {
             this.indexLastOpenLevel = 0;
 
             if (this.indexSelectedSeason == this.indexLastOpenSeason)
             {
-                // At season 9 the clamp keeps the season at 9 while the level still wraps to 0.
                 this.indexLastOpenSeason = Mathf.Clamp(this.indexLastOpenSeason + 1, 0, maxIndexOfSeason);
             }
         }

@@ -181,6 +181,9 @@ public class GamePlayTests : GamePlayTest
         Assert.Equal("2", Get<Text>(tnt, "countSpellsText").text);
         Host.Run(1f);
         Assert.InRange(Get<Image>(tnt, "reloadIndicator").fillAmount, 0.45f, 0.55f);
+        Kit.Click(Hud.pauseButton); // hiding the HUD stops the reload's coroutine
+        Host.Frame();
+        Kit.Click(Window<UIPause>().buttonContinue);
         Host.Run(1.05f);
         Assert.NotNull(tnt.TryUseSpell(near.transform.position, Quaternion.identity));
         Restart();

@@ -59,6 +59,11 @@ public class SaveTests : GameTest
         Assert.Equal(5, s.savedData.GetCountRecervedStarsEver());
         Restart();
         Assert.Equal((1, 1, 5), (UserSaves.instance.IndexLastOpenLevel, UserSaves.instance.IndexLastOpenSeason, UserSaves.instance.savedData.GetCountRecervedStarsEver()));
+        s = UserSaves.instance;
+        s.IndexLastOpenSeason = s.IndexSelectedSeason = UserSave.maxIndexOfSeason;
+        s.IndexLastOpenLevel = UserSave.maxIndexOfLevel;
+        s.OpenNextLevel(); // the last level of the last season stays open
+        Assert.Equal((14, 9), (s.IndexLastOpenLevel, s.IndexLastOpenSeason));
     }
 
     [Fact]

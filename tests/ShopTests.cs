@@ -76,6 +76,7 @@ public class ShopTests : GameTest
     public void WeaponsTabListsSlotWeaponsOpensForPriceAndEquipsInPlaceOfOldOne()
     {
         Save.Money = 1000;
+        Save.SetWeaponUpgrade(ID_Weapon.Gun, 1);
         Save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.FirstSlot);
         BootHub(ID_Weapon.Gun, ID_Weapon.Gun2, ID_Weapon.Shotgun);
         Kit.Click(Slot.button);
@@ -92,6 +93,7 @@ public class ShopTests : GameTest
         Assert.True(old == null && Slot.instancedWeapon && Slot.instancedWeaponID == ID_Weapon.Gun2);
         Assert.Equal(1, Save.CountInstancedWeapon);
         Assert.Equal(ID_Weapon.Gun2, Save.GetInstancedWeaponForSlot(Slot.id));
+        Assert.Equal("50", tap.additionalWindows[0].GetComponent<ActiveWeaponSlot>().upgradeCost.text); // Gun2's, not the last row's
         Assert.True(Hub.buttonPlay.interactable && !Hub.textWarning.enabled);
     }
 
