@@ -81,6 +81,30 @@ public class UIMetaGame : MonoBehaviour {
         // so the save object keeps no reference to a destroyed hub.
         UserSaves.instance.OnInstanceWeapon += OnInstanceWeaponInHome;
         UpdateUI();
+        OpenDailyBonus();
+    }
+
+    /// <summary>
+    /// Once a day after the tutorial, the bonus window opens over the hidden hub on the day reached
+    /// in the seven-day cycle; a new player's first day, or a day after the cycle, starts a new one.
+    /// </summary>
+    private void OpenDailyBonus()
+    {
+        UserSaves saves = UserSaves.instance;
+        int today = (int)(System.DateTime.Now.Date.Ticks / System.TimeSpan.TicksPerDay);
+        int dayOfCycle = today - saves.RewardCycleStartDay + 1;
+        if (!saves.GetAbstractStringState("AllTutorialsCompleted") || (saves.RewardDay > 0 && dayOfCycle <= saves.RewardDay))
+        {
+            return;
+        }
+        if (saves.RewardDay == 0 || dayOfCycle > 7)
+        {
+            saves.RewardCycleStartDay = today;
+            dayOfCycle = 1;
+        }
+        saves.RewardDay = dayOfCycle;
+        this.gameObject.SetActive(false);
+        UIFactory.MakeWindow(ID_Window.UIWindowBonus);
     }
 
     private void OnDestroy()

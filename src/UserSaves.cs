@@ -246,6 +246,13 @@ public class UserSaves
     public int RewardDay
     {
         get { return savedData.rewardDay; }
+        set { Change(ref savedData.rewardDay, value); }
+    }
+
+    public int RewardCycleStartDay
+    {
+        get { return savedData.rewardCycleStartDay; }
+        set { Change(ref savedData.rewardCycleStartDay, value); }
     }
 
     public int ManualKills

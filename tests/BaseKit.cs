@@ -56,14 +56,6 @@ public static class BaseKit
         });
     });
 
-    // Boots the game-play scene of Scenes with extra setup before it wakes.
-    public static void BootGamePlay(System.Action extra)
-    {
-        Host.RegisterScene("GamePlay", () => { Scenes.GamePlay(); extra(); });
-        UserSaves.instance.SetAbstractStringState(true, "AllTutorialsCompleted");
-        Host.Boot("GamePlay");
-    }
-
     public static MusicBox.GroupsTracks Tracks(string group, int count) => new MusicBox.GroupsTracks
     { tracks = Enumerable.Range(0, count).Select(i => new MusicBox.AudioObject { pathToFile = "Music/" + group + i }).ToArray() };
 

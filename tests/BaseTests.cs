@@ -116,6 +116,32 @@ public class BaseTests : GameTest
     }
 
     [Fact]
+    public void HubOpensTheDailyBonusOnceADayOverItselfAndItsDayMovesOnWithTheCalendar()
+    {
+        Save.SetAbstractStringState(true, "AllTutorialsCompleted");
+        UIWindowBonus Start()
+        {
+            BaseKit.Window<UIWindowBonus>(ID_Window.UIWindowBonus, w => w.days = Enumerable.Range(1, 7).Select(d =>
+                CasinoKit.Day(w, new UIDayReward.DailyReward { type = UIDayReward.TypeReward.Money, count = d })).ToArray());
+            Host.RegisterScene("GamePlay", Scenes.GamePlay);
+            Host.Boot("GamePlay");
+            Host.Run(0.1f);
+            return Kit.Find<UIWindowBonus>();
+        }
+        var bonus = Start();
+        Assert.Equal("DMNNNNN", new string(bonus.days.Select(CasinoKit.State).ToArray()));
+        Assert.False(Hub.gameObject.activeSelf);
+        int money = Save.Money;
+        Click(bonus.buttonGetReward);
+        Assert.True(Save.Money == money + 1 && Hub.gameObject.activeSelf);
+        Restart();
+        Assert.Null(Start());
+        Restart();
+        Save.RewardCycleStartDay--;
+        Assert.Equal("RDMNNNN", new string(Start().days.Select(CasinoKit.State).ToArray()));
+    }
+
+    [Fact]
     public void SlotOpensWithTheHomeGradeAndOpensTheShopForItself()
     {
         Boot();
@@ -343,7 +369,7 @@ public class BaseTests : GameTest
     public void MusicPlaysEachGroupShuffledWithoutRepeats()
     {
         Random.InitState(3);
-        BaseKit.BootGamePlay(() =>
+        Scenes.BootGamePlay(extra: () =>
         {
             var box = Kit.Find<MusicBox>();
             box.metaGameMusic = BaseKit.Tracks("meta", 3);

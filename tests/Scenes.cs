@@ -11,11 +11,16 @@ public static class Scenes
 
     public static string Path(ID_Window id) => "UI/" + id;
 
-    // Registers the scene and starts the player on it; the tutorials count as done unless asked.
-    public static void BootGamePlay(bool tutorials = false)
+    // Registers the scene (with extra setup before it wakes) and starts the player on it; the
+    // tutorials count as done and today's bonus as taken unless asked.
+    public static void BootGamePlay(bool tutorials = false, Action extra = null)
     {
-        Host.RegisterScene("GamePlay", GamePlay);
-        if (!tutorials) UserSaves.instance.SetAbstractStringState(true, "AllTutorialsCompleted");
+        Host.RegisterScene("GamePlay", () => { GamePlay(); extra?.Invoke(); });
+        if (!tutorials)
+        {
+            UserSaves.instance.SetAbstractStringState(true, "AllTutorialsCompleted");
+            (UserSaves.instance.RewardDay, UserSaves.instance.RewardCycleStartDay) = (1, (int)(DateTime.Now.Date.Ticks / TimeSpan.TicksPerDay));
+        }
         Host.Boot("GamePlay");
     }
 

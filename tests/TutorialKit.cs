@@ -28,6 +28,7 @@ public static class TutorialKit
         Errors.Clear();
         Application.logMessageReceived += (m, s, type) => { if (type == LogType.Exception || type == LogType.Error) Errors.Add(m); };
         Kit.Prefab<UIWindowGirlTalk>(Scenes.Path(ID_Window.UIWindowGirlTalk));
+        Kit.Prefab<UIWindowBonus>(Scenes.Path(ID_Window.UIWindowBonus)); // opens once the tutorials are done
         Host.RegisterScene("GamePlay", () => { Scenes.GamePlay(); ShopWindow(); Kit.Make<TutorialManager>(m => m.steps = steps); });
         Host.Boot("GamePlay");
         var meta = UIMetaGame.instance;
