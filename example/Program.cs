@@ -16,7 +16,9 @@ static class Program
         bool earlierSave = PlayerPrefs.HasKey("savedData");
         Console.WriteLine("[start] save folder: " + Application.persistentDataPath);
         Console.WriteLine(earlierSave ? "[start] found the save of an earlier start" : "[start] no save yet: a new player");
-        Console.WriteLine("[start] no network, not signed in (the stand-ins' defaults)");
+        string server = Environment.GetEnvironmentVariable("WEB_SERVER_URL");
+        Console.WriteLine(string.IsNullOrEmpty(server) ? "[start] no WEB_SERVER_URL: no network; not signed in (the stand-ins' defaults)"
+            : "[start] WEB_SERVER_URL: web requests go to " + server + "; not signed in (the sign-in stand-in's default)");
 
         // The window prefab, as Unity loads it: built whole, then kept as an asset (never woken).
         Host.RegisterPrefab(DialogPath, () =>
@@ -43,6 +45,7 @@ static class Program
         });
         Host.RegisterScene("GamePlay", () => new GameObject("GamePlay"));
 
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         Host.Boot("FirstScene");
         Console.WriteLine("[start] scene " + Host.ActiveScene + " loaded; waiting for the connection check");
 
@@ -51,6 +54,9 @@ static class Program
         bool tapped = false;
         bool done = Host.RunUntil(() =>
         {
+            // Frames keep pace with the clock, as Unity plays them, so a server's answer can arrive.
+            double ahead = Time.realtimeSinceStartup - clock.Elapsed.TotalSeconds;
+            if (ahead > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
             var dialog = UnityEngine.Object.FindObjectOfType<UIWindowConfirm>();
             if (dialog != null && shownAt < 0f)
             {
