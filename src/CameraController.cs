@@ -215,7 +215,9 @@ public sealed class CameraController : MonoBehaviour
         Vector3 extents = cameraBounds.extents;
         return new Vector3()
         {
-            x = Mathf.Clamp(position.x, worldMin.x + extents.x, worldMax.x - extents.x)
+            x = Mathf.Clamp(position.x, worldMin.x + extents.x, worldMax.x - extents.x),
+            y = position.y,
+            z = position.z
         };
     }
 }

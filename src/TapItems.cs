@@ -102,9 +102,9 @@ public abstract class TapItems : ShopTap
 	 
 		var uiCurrentSlot = additionalWindows[0].GetComponent<ActiveWeaponSlot>();
 		HomeWeaponSlot currentSlot = UIWindowShop.instance.currentWeaponSlot;
-		// Equip wiring needs a getWeapon button, plus either a chosen slot or the weapon tab's
-		// slot panel being active.
-		bool checkOkInstance = ( UIWindowShop.instance.weaponTap.additionalWindows[0].activeInHierarchy  || currentSlot != null)&& item.buttonGetWeapon != null;
+		// Equip wiring needs a getWeapon button and a chosen slot to equip into; the weapon tab's
+		// slot panel being active without a slot is not enough.
+		bool checkOkInstance = currentSlot != null && item.buttonGetWeapon != null;
 
 		if (checkOkInstance)
 		{

@@ -23,8 +23,8 @@ public class UIMainMenu : MonoBehaviour
             UIFactory.MakeWindow(ID_Window.WindowSetting, () => { });
         });
 
-        buttonSetting.onClick.AddListener(() => {
-            
+        buttonShop.onClick.AddListener(() => {
+            UIFactory.MakeWindow(ID_Window.UIWindowShop, () => { });
         });
     }
 

@@ -10,6 +10,8 @@ public class UIWindowBuyRes : UIWindow
         // Closing runs OnCompleteWork.
         buttonClose.onClick.AddListener(() =>
         {
+            // Disabled so a second tap during the hide delay does not close twice.
+            buttonClose.interactable = false;
             CallBackHideDestoyWindow();
         });
     }

@@ -21,6 +21,8 @@ public class UIWindowBuySpins : UIWindow
     [SerializeField]
     int countMinutesReloadAd = 15;
 
+    private Coroutine timer;
+
     //==========================================
     protected override void Start()
     {
@@ -191,13 +193,14 @@ public class UIWindowBuySpins : UIWindow
 
         if (isReloadTimePassed)
         {
-            // Stops any running countdown so there is never more than one timer coroutine.
-            StopAllCoroutines();
+            // Stops the running countdown, and only it, so there is never more than one timer
+            // coroutine and a pending close still destroys the window.
+            if (timer != null) StopCoroutine(timer);
         }
         else
         {
-            StopAllCoroutines();
-            StartCoroutine(ProgrammUpdateTimer());
+            if (timer != null) StopCoroutine(timer);
+            timer = StartCoroutine(ProgrammUpdateTimer());
         }
     }
 

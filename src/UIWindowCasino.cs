@@ -159,6 +159,11 @@ public class UIWindowCasino : MonoBehaviour
         UpdateCountSpins();
     }
 
+    private void OnDestroy()
+    {
+        UserSaves.instance.OnSpinsChanged -= OnSpinsChanged;
+    }
+
     private void TryCreateCurrentTaskTutor()
     {
         if (prefabsOfTutorial != null && prefabsOfTutorial.Length > 0)

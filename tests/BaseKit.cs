@@ -68,6 +68,7 @@ public static class BaseKit
         {
             Windows();
             Kit.Make<UIMainMenu>();
+            Kit.Make<CameraController>();
             Kit.Make<TutorialManager>(t => t.steps = new[] { new TutorialStep { message = "", targetLevel = -1 } });
         });
         Host.Boot("MainMenu");

@@ -310,10 +310,12 @@ public class BaseTests : GameTest
     {
         BaseKit.Window<UIWindowSetting>(ID_Window.WindowSetting);
         BaseKit.Window<UIWindowConfirm>(ID_Window.UIWindowConfirm);
+        BaseKit.Shop();
         var menu = BaseKit.MainMenu();
         Host.Frame();
         Click(menu.buttonSetting);
-        Assert.NotNull(Kit.Find<UIWindowSetting>());
+        Click(menu.buttonShop);
+        Assert.True(Kit.Find<UIWindowSetting>() && Kit.Find<UIWindowShop>());
         for (int i = 0; i < 2; i++)
         {
             Host.SetKey(KeyCode.Escape, true);
@@ -342,7 +344,9 @@ public class BaseTests : GameTest
         Kit.Set(camera, "m_MetaGameBounds", new Bounds(new Vector3(15f, 0f, 0f), new Vector3(40f, 10f, 0f)));
         Kit.Set(camera, "m_GamePlayBounds", new Bounds(new Vector3(5f, 0f, 0f), new Vector3(10f, 10f, 0f)));
         float halfView = 5f * Screen.width / Screen.height;
+        camera.transform.position = new Vector3(0f, 1f, -10f);
         Assert.Equal(100f / Screen.width * 2 * halfView, BaseKit.Drag(-100f), 3);
+        Assert.Equal((1f, -10f), (camera.transform.position.y, camera.transform.position.z));
         BaseKit.Drag(-10000f);
         Assert.Equal(35f - halfView, camera.transform.position.x, 3);
         camera.SetPaused(true);

@@ -67,6 +67,8 @@ public class CasinoTests : GameTest
         Host.Frame();
         Assert.Equal("GamePlay", Host.ActiveScene);
         Assert.True(Host.CloudFiles.ContainsKey("UserSave"));
+        Save.Spins = 7;
+        Assert.NotEqual("7", c.textCountSpins.text);
     }
 
     [Fact]

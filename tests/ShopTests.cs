@@ -36,9 +36,11 @@ public class ShopTests : GameTest
     {
         Save.AddInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.FirstSlot);
         BootHub(ID_Weapon.Gun);
+        Resources.Load<UIWindowShop>("UI/Shop").weaponTap.additionalWindows[0].SetActive(true);
         Kit.Click(Hub.buttonShop);
         Host.Frame();
         Assert.True(Win.weaponTap.enabled && !Win.weaponTap.additionalWindows[0].activeSelf);
+        Assert.DoesNotContain(Rows(Win.weaponTap), r => r.buttonGetWeapon.gameObject.activeSelf);
         var controls = new Selectable[] { Win.buttonClose, Win.alternativeButtonClose }.Concat(Win.taps.Select(t => t.toggleTap))
             .Concat(Rows(Win.weaponTap).SelectMany(r => r.GetComponentsInChildren<Selectable>(true))).ToArray();
         Win.SetInteractibleUI(false);
