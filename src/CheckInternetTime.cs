@@ -16,9 +16,12 @@ public class CheckInternetTime : MonoBehaviour
         instance = this;
     }
 
-    private void Start()
+    private IEnumerator Start()
     {
-        DateTime timeFromServer = GetWebTime();
+        // The request is awaited over frames, so the scene does not stand still while it runs.
+        WWW www = new WWW("https://google.com");
+        yield return www;
+        DateTime timeFromServer = GetWebTime(www);
 
         Debug.Log("Local Unity Time " + DateTime.Now);
         Debug.Log("Global UTC time: " + timeFromServer);
@@ -32,7 +35,7 @@ public class CheckInternetTime : MonoBehaviour
     {
         DateTime dateTime = DateTime.MinValue;
         float elapsedTime = 2f;
-        WWW www = new WWW("https://google.com");
+        using WWW www = new WWW("https://google.com");
         while (!www.isDone && www.error == null)
         {
             elapsedTime -= Time.deltaTime;
@@ -53,12 +56,12 @@ public class CheckInternetTime : MonoBehaviour
     }
 
     /// <summary>
-    /// Polls synchronously until the request finishes, then returns the header time in UTC, or
-    /// MinValue when it is missing.
+    /// Polls synchronously until the request (a new one unless one is given) finishes, releases
+    /// it, then returns the header time in UTC, or MinValue when it is missing.
     /// </summary>
-    public DateTime GetWebTime()
+    public DateTime GetWebTime(WWW www = null)
     {
-        WWW www = new WWW("https://google.com");
+        if (www == null) www = new WWW("https://google.com");
 
         while (!www.isDone && www.error == null)
         {
@@ -70,6 +73,7 @@ public class CheckInternetTime : MonoBehaviour
         {
             DateTime.TryParse(rawResponse, out dateTime);
         }
+        www.Dispose();
         return dateTime == DateTime.MinValue ? dateTime : dateTime.ToUniversalTime();
     }
 }

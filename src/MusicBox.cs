@@ -124,12 +124,13 @@ public class MusicBox : MonoBehaviour
             GamePlayManager.instance.OnGameEnded += OnGameEnded;
             GamePlayManager.instance.OnGameStarting += OnGameStarted;
 
-            // Waits for the first base track so playback can begin, then preloads the first battle
-            // track so the switch to play plays at once (the next base track loads on that switch).
+            // Preloads the first battle track so the switch to play plays at once, and has its track
+            // even when it comes while the first base track still loads; then waits for that base
+            // track so playback can begin (the next base track loads on the switch).
+            StartCoroutine(gamePlayMusic.LoadNextTrackAsync(this));
+
             yield return StartCoroutine(metaGameMusic.LoadNextTrackAsync(this));
             PlayClip(metaGameMusic.GetLoadedTrack());
-
-            StartCoroutine(gamePlayMusic.LoadNextTrackAsync(this));
         }
     }
 
@@ -182,6 +183,12 @@ public class MusicBox : MonoBehaviour
         {
             audioPlayer.clip = clip;
             audioPlayer.Play();
+            // The next track follows when this one ends; a mode switch stops the wait with the
+            // other coroutines. A clip whose load was stopped is null and has no end.
+            if (clip != null)
+            {
+                StartCoroutine(ProgramWaitEndTrack(clip.length));
+            }
         }
     }
 

@@ -303,8 +303,8 @@ public class UserSave
     //-----------------
     public void ReplaceInstancedWeapon(ID_Weapon weapon, ID_SlotWeapon oldSlot, ID_SlotWeapon newSlot)
     {
-        // Skips TryInit, so this throws if the list mirror has not been built yet; only the first
-        // matching entry moves.
+        TryInit();
+        // Only the first matching entry moves.
         for (int i = 0; i < listInstancedWeapons.Count; i++)
         {
             if (listInstancedWeapons[i].slot == oldSlot && listInstancedWeapons[i].weapon == weapon)
@@ -401,18 +401,17 @@ public class UserSave
     }
 
     /// <summary>
-    /// After the last level (14) the level index wraps to 0; the season advances only when the
-    /// player is on the newest season. At the last season (9) the last level stays open. Example:
-    /// level 14 of season 2 while season 2 is selected gives level 0, season 3.
+    /// After the last level (14) the level index wraps to 0 and the season advances, but only when
+    /// the player is on the newest season; otherwise, and at the last season (9), the last level
+    /// stays open. Example: level 14 of season 2 while season 2 is selected gives level 0, season 3.
     /// </summary>
     public void OpenNextLevel()
     {
         if (this.indexLastOpenLevel == maxIndexOfLevel && this.indexLastOpenSeason < maxIndexOfSeason)
         {
-            this.indexLastOpenLevel = 0;
-
             if (this.indexSelectedSeason == this.indexLastOpenSeason)
             {
+                this.indexLastOpenLevel = 0;
                 this.indexLastOpenSeason = Mathf.Clamp(this.indexLastOpenSeason + 1, 0, maxIndexOfSeason);
             }
         }

@@ -42,7 +42,7 @@ public class tester : MonoBehaviour
         // Sends the description followed by the whole current save as JSON in a single form field.
         form.AddField("data", descriptionOfSave + " ==== SAVE AS JSON:" + UserSaves.instance.GetSavedDataAsJsonString());
 
-        UnityWebRequest www = UnityWebRequest.Post(url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(url, form);
         yield return www.SendWebRequest();
 
         // Only distinguishes success from failure by logging; nothing is retried.
@@ -59,7 +59,7 @@ public class tester : MonoBehaviour
     IEnumerator UploadTestData()
     {
         // Posts the fields configured in the inspector to the builder's url.
-        UnityWebRequest www = wwwFormForTest.CreateRequest();
+        using UnityWebRequest www = wwwFormForTest.CreateRequest();
         yield return www.SendWebRequest();
 
         if (www.isHttpError || www.isNetworkError)

@@ -57,7 +57,7 @@ public static class BaseKit
     });
 
     public static MusicBox.GroupsTracks Tracks(string group, int count) => new MusicBox.GroupsTracks
-    { tracks = Enumerable.Range(0, count).Select(i => new MusicBox.AudioObject { pathToFile = "Music/" + group + i }).ToArray() };
+    { tracks = Enumerable.Range(0, count).Select(i => "Music/" + group + i).Select(p => { Host.RegisterClip(p, 1f); return new MusicBox.AudioObject { pathToFile = p }; }).ToArray() };
 
     static void Windows() => Kit.Make<ResourcesLoader>(r => r.ui = System.Enum.GetValues<ID_Window>().Select(w => new UILoadData { type = w, path = Scenes.Path(w) }).ToArray());
 

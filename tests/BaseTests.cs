@@ -390,11 +390,16 @@ public class BaseTests : GameTest
             played.Add(player.clip.name);
             GamePlayManager.instance.ToMetaGameState();
         }
+        string last = player.clip.name;
+        Host.Run(1.1f); // the track ends and the next base track follows
+        Assert.True(player.clip.name != last && player.clip.name.StartsWith("meta"));
         Assert.True(player.isPlaying);
         Assert.Equal(3, played.Where((_, i) => i % 2 == 0).Distinct().Count(n => n.StartsWith("meta")));
         Assert.Equal(3, played.Where((_, i) => i % 2 == 1).Distinct().Count(n => n.StartsWith("game")));
         Kit.Click(Hub.buttonMap);
         Assert.True(MusicBox.instance.transform.Find("audioClick").GetComponent<AudioSource>().isPlaying);
+        GamePlayManager.instance.RestartScene(); // the level starts while the music still loads
+        Assert.True(Host.RunUntil(() => !GamePlayManager.instance.IsMetaGame && !GamePlayManager.instance.IsStartingGame, 2f));
     }
 
     [Fact]

@@ -47,8 +47,9 @@ public class SaveTests : GameTest
         Assert.Equal((0, 1), (s.IndexLastOpenLevel, s.IndexLastOpenSeason));
         Assert.True(s.IsOpened(14, 0) && s.IsOpened(0, 1) && !s.IsOpened(1, 1));
         s.IndexLastOpenLevel = 14;
-        s.OpenNextLevel(); // an older season is selected: the season stays
-        Assert.Equal((0, 1), (s.IndexLastOpenLevel, s.IndexLastOpenSeason));
+        s.OpenNextLevel(); // an older season is selected: nothing wraps
+        Assert.Equal((14, 1), (s.IndexLastOpenLevel, s.IndexLastOpenSeason));
+        s.IndexLastOpenLevel = 0;
         s.OpenNextLevel();
         Assert.Equal(1, s.IndexLastOpenLevel);
 
@@ -79,6 +80,7 @@ public class SaveTests : GameTest
         string json = JsonUtility.ToJson(save);
         UserSave clone = save.CloneMe();
         Assert.Equal(json, JsonUtility.ToJson(clone));
+        clone.ReplaceInstancedWeapon(ID_Weapon.Gun, ID_SlotWeapon.FirstSlot, ID_SlotWeapon.FourthSlot);
         clone.seasonsResults[0].countStars[0] = 3;
         clone.SetWeaponUpgrade(ID_Weapon.Gun, 4);
         clone.SetCountSpells(ID_Spell.TNT, 9);
@@ -86,7 +88,6 @@ public class SaveTests : GameTest
         clone.ReplaceSelectedSpell(0, ID_Spell.Wind);
         clone.completedTutorial[0] = 5;
         clone.abstractKeys[0] = "other";
-        clone.GetInstancedWeapon(0).slot = ID_SlotWeapon.FourthSlot;
         Assert.Equal(json, JsonUtility.ToJson(save));
     }
 

@@ -21,6 +21,11 @@ public class WebTests : GameTest
             DateTime time = clock.GetWebTime();
             Assert.Equal(LocalServer.Date, time);
             Assert.Equal(DateTimeKind.Utc, time.Kind);
+            string log = "";
+            Application.logMessageReceived += (m, s, t) => log += m;
+            Host.Frame(); // the scene start sends its request and goes on without the answer
+            Assert.DoesNotContain("UTC", log);
+            Assert.True(LocalServer.WaitFor(() => log.Contains("UTC time: " + LocalServer.Date)));
         }
         finally
         {

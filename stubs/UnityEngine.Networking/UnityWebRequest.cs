@@ -15,7 +15,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         readonly string m_Url;
         readonly HttpMethod m_Method;
@@ -77,5 +77,8 @@ namespace UnityEngine.Networking
         }
 
         public string GetResponseHeader(string name) => isDone && m_Response.headers.TryGetValue(name, out string value) ? value : null;
+
+        // Nothing native to release here: the HTTP exchange ends on its own.
+        public void Dispose() { }
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value));
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         readonly Task<WebResponse> m_Task;
         WebResponse m_Response;
@@ -52,5 +52,8 @@ namespace UnityEngine
         public string text => isDone ? Encoding.UTF8.GetString(m_Response.body) : string.Empty;
 
         public Dictionary<string, string> responseHeaders => isDone ? m_Response.headers : new Dictionary<string, string>();
+
+        // Nothing native to release here: the HTTP exchange ends on its own.
+        public void Dispose() { }
     }
 }

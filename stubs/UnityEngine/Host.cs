@@ -63,6 +63,10 @@ namespace UnityEngine
             Engine.s_Prefabs[path] = asset;
         }
 
+        // An imported sound file at Resources/<path>: a blank clip of the given length.
+        public static void RegisterClip(string path, float length) =>
+            RegisterPrefab(path, new AudioClip { name = System.IO.Path.GetFileName(path), length = length });
+
         // Starts the player: [RuntimeInitializeOnLoadMethod] methods, then the first scene.
         public static void Boot(string firstScene)
         {

@@ -16,9 +16,9 @@ namespace ZombieRanch.Utils {
                     var routine = s_Coroutines[i];
                     if (routine != null) {
                         StartCoroutine(routine);
-                        s_Coroutines.RemoveAt(i);
-                        i--;
                     }
+                    s_Coroutines.RemoveAt(i);
+                    i--;
                 }
             }
         }
