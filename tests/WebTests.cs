@@ -23,9 +23,14 @@ public class WebTests : GameTest
             Assert.Equal(DateTimeKind.Utc, time.Kind);
             string log = "";
             Application.logMessageReceived += (m, s, t) => log += m;
+            var held = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0); // answers when the test does
+            held.Start();
+            Environment.SetEnvironmentVariable("WEB_SERVER_URL", "http://" + held.LocalEndpoint);
             Host.Frame(); // the scene start sends its request and goes on without the answer
             Assert.DoesNotContain("UTC", log);
-            Assert.True(LocalServer.WaitFor(() => log.Contains("UTC time: " + LocalServer.Date)));
+            using (var answer = held.AcceptTcpClient()) answer.GetStream().Write("HTTP/1.1 200 OK\r\nContent-Length: 0\r\n\r\n"u8);
+            Assert.True(LocalServer.WaitFor(() => log.Contains("UTC time: " + DateTime.MinValue)));
+            held.Stop();
         }
         finally
         {
