@@ -27,11 +27,13 @@ public class Task_Click_Home : TutorialClickButton
 
     }
     /// <summary>
-    /// Resets the button to idle before turning the animator off, so it does not stay scaled.
+    /// Resets the button to idle before turning the animator off, so it does not stay scaled; the
+    /// update applies the idle state at once, which Play alone leaves to the next frame.
     /// </summary>
     private void OnDisable()
     {
         buttonScaling.Play("ButtonHomeUpgradeIdle");
+        buttonScaling.Update(0f);
         buttonScaling.enabled = false;
 
     }

@@ -51,6 +51,8 @@ public class Task_Click_Upgrade2 : TutorialTaskBase
 
     void CompleteWork()
     {
+        // The arrow was moved onto the shop's button, so it does not go with this step by itself.
+        Destroy(arrow.gameObject);
         if (shop == null)
             shop = FindObjectOfType<UIWindowShop>();
         if (targetButton != null)

@@ -49,7 +49,7 @@ public class UIGamePlay : UIWindow
         get { return isManualShooting; }
         set
         {
-            if(isManualShooting != value && value == true)
+            if(isManualShooting != value)
             {
                 isManualShooting = value;
             }

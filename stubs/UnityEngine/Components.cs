@@ -38,6 +38,7 @@ namespace UnityEngine
         static string Name(int id) => Host.s_AnimatorHashes.TryGetValue(id, out string name) ? name : id.ToString();
 
         public void Play(string stateName) => m_Calls.Add("Play:" + stateName);
+        public void Update(float deltaTime) => m_Calls.Add("Update:" + deltaTime);
         public void SetTrigger(string name) => m_Calls.Add("SetTrigger:" + name);
         public void SetTrigger(int id) => SetTrigger(Name(id));
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool value) && value;
