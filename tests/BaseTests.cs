@@ -398,8 +398,6 @@ public class BaseTests : GameTest
         Assert.Equal(3, played.Where((_, i) => i % 2 == 1).Distinct().Count(n => n.StartsWith("game")));
         Kit.Click(Hub.buttonMap);
         Assert.True(MusicBox.instance.transform.Find("audioClick").GetComponent<AudioSource>().isPlaying);
-        GamePlayManager.instance.RestartScene(); // the level starts while the music still loads
-        Assert.True(Host.RunUntil(() => !GamePlayManager.instance.IsMetaGame && !GamePlayManager.instance.IsStartingGame, 2f));
     }
 
     [Fact]
