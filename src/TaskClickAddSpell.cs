@@ -11,11 +11,11 @@ public class TaskClickAddSpell : TutorialTaskBase {
 	protected override void Start() {
 		base.Start();
 		shop = UIWindowShop.instance;
-		SpellUpgrades tntSpel = System.Linq.Enumerable.First(shop.spellsTap.spells, a => a.id == ID_Spell.TNT);
+		SpellUpgrades tnt = System.Linq.Enumerable.First(shop.spellsTap.spells, a => a.id == ID_Spell.TNT);
 		// Tops up exactly the add price when short, so the tutorial purchase cannot fail for lack
 		// of money.
-		if(!tntSpel.priceForAdd.EnoughForPurchase) {
-			UserSaves.instance.Money += tntSpel.priceForAdd.price;
+		if(!tnt.priceForAdd.EnoughForPurchase) {
+			UserSaves.instance.Money += tnt.priceForAdd.price;
 		}
 		
 

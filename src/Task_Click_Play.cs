@@ -34,7 +34,6 @@ public class Task_Click_Play : TutorialClickButton
     {
         buttonScaling.Play("ButtonIdle");
         button.interactable = false;
-        var windowGirl = FindObjectOfType<UIWindowGirlTalk>();
 
         // Realtime wait, so the delay still passes while timeScale is 0.
         yield return new WaitForSecondsRealtime(0.5f);

@@ -21,7 +21,7 @@ public class Task_Empty : TutorialTaskBase
         base.Start();
         StartCoroutine(ProgrammWaitEndExit());
         timeStartTask = Time.time;
-        DdeactveWeapons(deactiveWeapon);
+        DeactivateWeapons(deactiveWeapon);
     }
     /// <summary>
     /// Turns manual control back on for every gun, even if this step did not turn it off.
@@ -48,7 +48,7 @@ public class Task_Empty : TutorialTaskBase
             CallBackAndDestroy();
         }
     }
-    private void DdeactveWeapons(bool state)
+    private void DeactivateWeapons(bool state)
     {
         if (state)
         {

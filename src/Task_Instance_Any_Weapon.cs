@@ -43,20 +43,20 @@ public class Task_Instance_Any_Weapon : TutorialTaskBase
 
     void FindButtonForScaling()
     {
-        var wButton = GameObject.FindObjectsOfType<ShopWeaponItem>();
-        for (int i = 0; i < wButton.Length; i++)
+        var weaponItems = GameObject.FindObjectsOfType<ShopWeaponItem>();
+        for (int i = 0; i < weaponItems.Length; i++)
         {
             // The sprite name and the task object's name together pick which weapon button gets
             // the scaling animation.
-            if (wButton[i].imageIcon.sprite.name == "Gun" && gameObject.name.Contains("TaskWaitInstanceWeapon1"))
+            if (weaponItems[i].imageIcon.sprite.name == "Gun" && gameObject.name.Contains("TaskWaitInstanceWeapon1"))
             {
-                buttonScaling = wButton[i].animatorGetWeapon;
+                buttonScaling = weaponItems[i].animatorGetWeapon;
                 buttonScaling.enabled = true;
                 buttonScaling.Play("ButtonScaing");
             }
-            else if (wButton[i].imageIcon.sprite.name == "SubmichineGun" && gameObject.name.Contains("TaskWaitInstanceWeapon2"))
+            else if (weaponItems[i].imageIcon.sprite.name == "SubmichineGun" && gameObject.name.Contains("TaskWaitInstanceWeapon2"))
             {
-                buttonScaling = wButton[i].animatorGetWeapon;
+                buttonScaling = weaponItems[i].animatorGetWeapon;
                 buttonScaling.enabled = true;
                 buttonScaling.Play("ButtonScaing");
             }
