@@ -30,12 +30,12 @@ public abstract class TapItems : ShopTap
 		// Each upgrade's "previous" fill is taken from the level below, so bars can show the gain
 		// between levels. Level 0 keeps whatever its own previous values are. Example: fills 0.2,
 		// 0.5, 0.8 give previous values of 0.2 at level 1 and 0.5 at level 2.
-		for (int tempIndex = 0; tempIndex < Items.Length; tempIndex++)
+		for (int itemIndex = 0; itemIndex < Items.Length; itemIndex++)
 		{
-			for (int upgradeIndex = 1; upgradeIndex < Items[tempIndex].upgrades.Length; upgradeIndex++)
+			for (int upgradeIndex = 1; upgradeIndex < Items[itemIndex].upgrades.Length; upgradeIndex++)
 			{
-				Items[tempIndex].upgrades[upgradeIndex].previousFillAmountDamageBar = Items[tempIndex].upgrades[upgradeIndex - 1].fillAmountDamageBar;
-				Items[tempIndex].upgrades[upgradeIndex].previousFillAmountRadiusBar = Items[tempIndex].upgrades[upgradeIndex - 1].fillAmountRadiusBar;
+				Items[itemIndex].upgrades[upgradeIndex].previousFillAmountDamageBar = Items[itemIndex].upgrades[upgradeIndex - 1].fillAmountDamageBar;
+				Items[itemIndex].upgrades[upgradeIndex].previousFillAmountRadiusBar = Items[itemIndex].upgrades[upgradeIndex - 1].fillAmountRadiusBar;
 			}
 		}
 		base.Init(_manager);
@@ -85,10 +85,10 @@ public abstract class TapItems : ShopTap
 	{
 		for (int instanceIndex = 0; instanceIndex < listItems.Count; instanceIndex++)
 		{
-			ShopWeaponItem testItemView = listItems[instanceIndex].GetComponent<ShopWeaponItem>();
+			ShopWeaponItem itemView = listItems[instanceIndex].GetComponent<ShopWeaponItem>();
 			// This assumes listItems lines up index-for-index with Items.
 			ShopItemUpgrades item = Items[instanceIndex];
-			UpdateItemState(testItemView, item);
+			UpdateItemState(itemView, item);
 
 		}
 	}
@@ -273,7 +273,7 @@ public abstract class TapItems : ShopTap
 			item.barGrade.gameObject.SetActive(false);
 			// A weapon counts as available when all its required weapons are owned, or when its id
 			// is 0.
-			if ((PreviousWeaponIsOpen2(data.id) )|| typeObject == 0)
+			if ((NecessaryWeaponsAreOpen(data.id) )|| typeObject == 0)
 			{
 
 
@@ -286,7 +286,6 @@ public abstract class TapItems : ShopTap
 					item.priceButtonBuy.text = (data.currentUpgrade.price.price + string.Empty);
 
 
-					int n = data.indexCurrentUpgrade;
 					item.textOnButtonBuy.text = LocalizationFacade.GetTextById("Upgrade");
 					item.SetRadiusBarLocPos(new Vector3(-24.4f, -50, 0));
 					item.SetDamageBarLocPos(new Vector3(-24.4f, -15, 0));
@@ -300,9 +299,9 @@ public abstract class TapItems : ShopTap
 					item.barRadius.fillAmount = data.currentUpgrade.fillAmountRadiusBar;
 					item.barNextRadius.fillAmount = 0;
 
-					switch (n)
+					switch (data.indexCurrentUpgrade)
 					{
-						case int nn when nn >= data.indexMaxUpgrade:
+						case int n when n >= data.indexMaxUpgrade:
 							item.imageLock.enabled = false;
 							item.textOnButtonBuy.text = LocalizationFacade.GetTextById("Max");
 							item.imageButtonBuy.color = colorUpgradedWeapon;
@@ -390,9 +389,9 @@ public abstract class TapItems : ShopTap
 		else if(item.barNextRadius==null)
 		{
 			
-			 var typeSpell = (data as SpellUpgrades);
+			 var spell = data as SpellUpgrades;
 		
-			if ((PreviousSpellIsOpen(data.id)) || typeObject == 0 )
+			if ((NecessarySpellsAreOpen(data.id)) || typeObject == 0 )
 			{
 
 				
@@ -406,7 +405,6 @@ public abstract class TapItems : ShopTap
 					item.textDescriptionForUnlock.enabled = false;
 					item.priceButtonBuy.text = (data.currentUpgrade.price.price  + string.Empty);
 					item.barGrade.gameObject.SetActive(true);
-					int n = data.indexCurrentUpgrade;
 					item.textOnButtonBuy.text = LocalizationFacade.GetTextById("Upgrade");
 					item.imageButtonBuy.color = colorUnLockedWeapon;
 					item.SetDamageBarLocPos(new Vector3(-23.3f, 23.6f, 0.7f));
@@ -430,9 +428,9 @@ public abstract class TapItems : ShopTap
 							}
 						}
 					);
-					switch (n)
+					switch (data.indexCurrentUpgrade)
 					{
-						case int nn when nn >= data.indexMaxUpgrade:
+						case int n when n >= data.indexMaxUpgrade:
 							item.imageLock.enabled = false;
 							item.textOnButtonBuy.text = LocalizationFacade.GetTextById("Max");
 							item.imageButtonBuy.color = colorUpgradedWeapon;
@@ -450,7 +448,7 @@ public abstract class TapItems : ShopTap
 				}
 				else
 				{
-					if (typeSpell.countSpells <= 0)
+					if (spell.countSpells <= 0)
 					{
 						item.imageLock.enabled = true;
 					}
@@ -494,7 +492,7 @@ public abstract class TapItems : ShopTap
 			}
 			else
 			{
-				if (typeSpell.countSpells <= 0)
+				if (spell.countSpells <= 0)
 				{
 					item.imageLock.enabled = true;
 				}
@@ -532,7 +530,7 @@ public abstract class TapItems : ShopTap
 	/// True only when every required weapon is owned. An empty requirement list returns false,
 	/// which is why callers also pass id 0.
 	/// </summary>
-	protected bool PreviousWeaponIsOpen2(int idWeapon)
+	protected bool NecessaryWeaponsAreOpen(int idWeapon)
 	{
 		bool isOpen = false;
 
@@ -552,23 +550,23 @@ public abstract class TapItems : ShopTap
 	/// </summary>
 	protected ID_Weapon FirstClosedWeapon(int idWeapon)
 	{
-		ID_Weapon NOneedWeapon= ID_Weapon.Gun;
+		ID_Weapon closedWeapon = ID_Weapon.Gun;
 		var availableWeapon = UIWindowShop.instance.unlockWeaponCondition;
 		var weaponNecessaryToUnlock = availableWeapon[idWeapon].necessaryWeapon;
 		for (int j = 0; j < weaponNecessaryToUnlock.Length; j++)
 		{
 			if (UserSaves.instance.GetWeaponUpgrade(weaponNecessaryToUnlock[j]) == -1)
 			{
-				NOneedWeapon= weaponNecessaryToUnlock[j];
+				closedWeapon = weaponNecessaryToUnlock[j];
 			}
 		}
-		 return NOneedWeapon;
+		 return closedWeapon;
 	}
 
 	/// <summary>
-	/// Same rule as PreviousWeaponIsOpen2, for spells. An empty requirement list gives false.
+	/// Same rule as NecessaryWeaponsAreOpen, for spells. An empty requirement list gives false.
 	/// </summary>
-	protected bool PreviousSpellIsOpen(int idSpell)
+	protected bool NecessarySpellsAreOpen(int idSpell)
 	{
 		Debug.Log(idSpell + " "+"Оружие - "+ (ID_Spell)idSpell);
 		bool isOpen = false;
@@ -590,16 +588,16 @@ public abstract class TapItems : ShopTap
 	/// </summary>
 	protected ID_Spell FirstClosedSpell(int idSpell)
 	{
-		ID_Spell NOneedWeapon = ID_Spell.TNT;
-		var availableWeapon = UIWindowShop.instance.unlockSpellCondition;
-		var weaponNecessaryToUnlock = availableWeapon[idSpell].necessarySpell;
-		for (int j = 0; j < weaponNecessaryToUnlock.Length; j++)
+		ID_Spell closedSpell = ID_Spell.TNT;
+		var availableSpell = UIWindowShop.instance.unlockSpellCondition;
+		var spellNecessaryToUnlock = availableSpell[idSpell].necessarySpell;
+		for (int j = 0; j < spellNecessaryToUnlock.Length; j++)
 		{
-			if (UserSaves.instance.GetSpellUpgrade(weaponNecessaryToUnlock[j]) == -1)
+			if (UserSaves.instance.GetSpellUpgrade(spellNecessaryToUnlock[j]) == -1)
 			{
-				NOneedWeapon = weaponNecessaryToUnlock[j];
+				closedSpell = spellNecessaryToUnlock[j];
 			}
 		}
-		return NOneedWeapon;
+		return closedSpell;
 	}
 }
