@@ -143,11 +143,11 @@ public class MainMenuWeaponItem : MonoBehaviour
     private void SetWeaponData(ID_Weapon id)
     {
         imageIcon.sprite = weapons[(int)id].spriteIcon;
-        textName.text = weapons[(int)id].TitleText.ToString();
+        textName.text = weapons[(int)id].TitleText;
         weaponUpgrade = GetContentGrade((int)id);
         // Upgrade level 5 is treated as the maximum: the buy button is swapped for the inactive
         // one and the next-level bars turn transparent.
-        if (weaponUpgrade >= 5)
+        if (weaponUpgrade >= UserSave.maxIndexWeaponUpgrade)
         {
             buttonBuy.gameObject.SetActive(false);
             buttonNoActiv.gameObject.SetActive(true);
@@ -175,13 +175,13 @@ public class MainMenuWeaponItem : MonoBehaviour
             Debug.Log(weaponUpgrade);
         }
         // Five steps fill the grade bar, each adding 0.2; level 3 shows 0.6.
-        barGrade.FillAmount = (float)weaponUpgrade * 0.2f;
+        barGrade.FillAmount = weaponUpgrade * 0.2f;
     }
 
     private void UpgradeWeapon()
     {
         // Records the new level before taking payment, then redraws from the saved value.
-        if (weaponUpgrade <= 5 && weapons[(int)weaponInSlot].upgrades[weaponUpgrade + 1].price.EnoughForPurchase)
+        if (weaponUpgrade <= UserSave.maxIndexWeaponUpgrade && weapons[(int)weaponInSlot].upgrades[weaponUpgrade + 1].price.EnoughForPurchase)
         {
             UserSaves.instance.SetWeaponUpgrade(weaponInSlot, weaponUpgrade + 1);
             weapons[(int)weaponInSlot].upgrades[weaponUpgrade+1].price.TakePaid();
@@ -194,9 +194,9 @@ public class MainMenuWeaponItem : MonoBehaviour
             UIMetaGame.instance.gameObject.SetActive(false);
             gameObject.SetActive(false);
             GameObject newWindow = UIFactory.MakeWindow(ID_Window.UIWindowShop, () => { gameObject.SetActive(true); });
-            UIWindowShop uIWindowShop = newWindow.GetComponent<UIWindowShop>();
+            UIWindowShop windowShop = newWindow.GetComponent<UIWindowShop>();
             // Opens the shop on tab index 2.
-            uIWindowShop.indexSelectedTap = 2;
+            windowShop.indexSelectedTap = 2;
         }
         else
         {

@@ -30,28 +30,28 @@ public class UserSave
 
     [Header("Upgrades")]
     [Tooltip("Текущее улучшение для дома: 0-N = Номер текущего улучшения")]
-    [Range(0, 18)]
+    [Range(0, maxIndexHomeUpgrade)]
     public int homeUpgrade = 0;
     public const int maxIndexHomeUpgrade = 18;
     //--------------------
     [Tooltip("Текущее улучшение для забора: 0-N = Номер текущего улучшения")]
-    [Range(-1, 7)]
+    [Range(-1, maxIndexWallUpgrade)]
     public int wallUpgrade = 0;
     public const int maxIndexWallUpgrade = 7;
     //--------------------
     [Tooltip("Текущее улучшение для магазина: 0-N = Номер текущего улучшения")]
-    [Range(0, 18)]
+    [Range(0, maxIndexShopUpgrade)]
     public int shopUpgrade = 0;
     public const int maxIndexShopUpgrade = 18;
     //--------------------
-    [Range(0, 5)]
+    [Range(0, maxIndexFactoryUpgrade)]
     public int factoryUpgrade = 0;
     public const int maxIndexFactoryUpgrade = 5;
     //--------------------
     [Range(1, 4)]
     public int countBoxes = 0;
     //--------------------
-    [Range(0, 56)]
+    [Range(0, MaxCountBottels)]
     public int countBottels = 0;
     //--------------------
     public long timePointStopFactoryWork = 0;
@@ -75,7 +75,7 @@ public class UserSave
     /// Indexed by (int)ID_Weapon; -1 marks a locked weapon, 0 to 5 the current upgrade.
     /// </summary>
     [Tooltip("Текущие улучшения для оружия: -1 = Оружие заблокировано, 0-N = Номер текущего улучшения оружия")]
-    [Range(-1, 5)]
+    [Range(minIndexWeaponUpgrade, maxIndexWeaponUpgrade)]
     public int[] weaponsUpgrade;
     public const int maxIndexWeaponUpgrade = 5;
     public const int minIndexWeaponUpgrade = -1;
@@ -89,13 +89,13 @@ public class UserSave
     private List<InstaceWeapon> listInstancedWeapons;
     
     [Tooltip("Текущие улучшения для скилов: -1 = Скилл заблокирован, 0-N = Номер текущего улучшения")]
-    [Range(-1, 5)]
+    [Range(minIndexSpellUpgrade, maxIndexSpellUpgrade)]
     public int[] spellsUpgrade;
     public const int maxIndexSpellUpgrade = 5;
     public const int minIndexSpellUpgrade = -1;
 
     [Tooltip("Количество доступных слотов для набора скилов в бой")]
-    [Range(0, 6)]
+    [Range(0, maxCountSpellSlots)]
     public int countSpellsSlots;
     public const int maxCountSpellSlots = 6;
     /// <summary>
@@ -107,19 +107,19 @@ public class UserSave
 
     [Header("Level map")]
     [Tooltip("Номер последнего открытого уровня в текущем сезоне, нумеруется от 0 до 11 включительно")]
-    [Range(0, 14)]
+    [Range(0, maxIndexOfLevel)]
     public int indexLastOpenLevel = 0;
 
     [Tooltip("Номер последнего открытого сезона, нумеруется от 0 до 2 включительно")]
-    [Range(0, 9)]
+    [Range(0, maxIndexOfSeason)]
     public int indexLastOpenSeason = 0;
 
     [Tooltip("Номер выделенного уровня, нумеруется от 0 до 14 включительно, значение меняется при выборе уровня на карте уровней")]
-    [Range(0, 14)]
+    [Range(0, maxIndexOfLevel)]
     public int indexSelectedLevel = 0;
 
     [Tooltip("Номер выделенного сезона, нумеруется от 0 до 2 включительно, значение меняется при выборе сезона на карте уровней")]
-    [Range(0, 9)]
+    [Range(0, maxIndexOfSeason)]
     public int indexSelectedSeason = 0;
 
     [Tooltip("Результаты прохождения сезонов, размер массива должен соответствавать количеству сезонов")]
@@ -349,8 +349,7 @@ public class UserSave
     //-
     public void SetSpellUpgrade(ID_Spell type, int upgrade)
     {
-        // The upper bound is the weapon constant, which equals the spell maximum of 5.
-        spellsUpgrade[(int)type] = Mathf.Clamp(upgrade, minIndexSpellUpgrade, maxIndexWeaponUpgrade);
+        spellsUpgrade[(int)type] = Mathf.Clamp(upgrade, minIndexSpellUpgrade, maxIndexSpellUpgrade);
     }
     //-----------------
     public void SetCountSpells(ID_Spell type, int count)
