@@ -171,7 +171,7 @@ public sealed class CameraController : MonoBehaviour
 
     public Vector2 ScreenToWorldPoint(Vector2 screenPosition)
     {
-        return (Vector2)m_MainCamera.ScreenToWorldPoint(screenPosition);
+        return m_MainCamera.ScreenToWorldPoint(screenPosition);
     }
 
     public void SetPaused(bool _paused)

@@ -82,7 +82,7 @@ public class ManualKillsScale : MonoBehaviour {
                 // The bar fills from this rank toward entry i+1; on the last rank it is full. Ranks
                 // must be sorted by ascending killsCount.
                 bool isLastRank = i + 1 == ManualKillsRank.Length;
-                float result = isLastRank ? 1f : (float)(manualKills - (ManualKillsRank[i].killsCount))/(float)(ManualKillsRank[i+1].killsCount - ManualKillsRank[i].killsCount);
+                float result = isLastRank ? 1f : (float)(manualKills - (ManualKillsRank[i].killsCount))/(ManualKillsRank[i+1].killsCount - ManualKillsRank[i].killsCount);
                 sliderProress.fillAmount = result;
                 Debug.Log(i + " " + currentLevel);
                 currentLevel++;
@@ -94,7 +94,7 @@ public class ManualKillsScale : MonoBehaviour {
             else if ((i + 1 < ManualKillsRank.Length) && manualKills > ManualKillsRank[i].killsCount && manualKills < ManualKillsRank[i + 1].killsCount)
             {
                 textProgress.text = i.ToString();
-                float result = (float)(manualKills - (ManualKillsRank[i].killsCount)) / (float)(ManualKillsRank[i + 1].killsCount - ManualKillsRank[i].killsCount);
+                float result = (float)(manualKills - (ManualKillsRank[i].killsCount)) / (ManualKillsRank[i + 1].killsCount - ManualKillsRank[i].killsCount);
                 sliderProress.fillAmount = result;
                 imageProgress.sprite = ManualKillsRank[i].rankIcon;
                 Debug.Log(result);

@@ -56,7 +56,7 @@ public class TunerByButtons : MonoBehaviour
 
         // Clicking button i gives (i+1)/count, so with 4 buttons the values are 0.25, 0.5, 0.75
         // and 1; the value is never 0.
-        float value = (float)(indexClickedButton + 1) / (float)buttons.Length;
+        float value = (float)(indexClickedButton + 1) / buttons.Length;
 
         if (OnChangeValue != null)
         {

@@ -62,7 +62,7 @@ public class UIDayReward : MonoBehaviour
 			if (dailyRewardList [i].type != TypeReward.Money
 				&& dailyRewardList [i].type != TypeReward.Spins
 				&& dailyRewardList [i].type != TypeReward.Life) {
-				UserSaves.instance.AddCountSpell ((ID_Spell)(int)dailyRewardList [i].type, dailyRewardList [i].count);
+				UserSaves.instance.AddCountSpell ((ID_Spell)dailyRewardList [i].type, dailyRewardList [i].count);
 			} else if (dailyRewardList [i].type == TypeReward.Money) {
 				UserSaves.instance.Money += dailyRewardList [i].count;
 			} else if (dailyRewardList [i].type == TypeReward.Spins) {

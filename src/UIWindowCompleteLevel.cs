@@ -109,7 +109,7 @@ public abstract class UIWindowCompleteLevel : UIWindow
     {
         // Stars follow the home's remaining health fraction: at least 0.9 gives 3, 0.7 gives 2,
         // 0.5 gives 1, and anything lower gives 0.
-        float percentLife = ((float)Home.instance.damageReceiver.progress);
+        float percentLife = Home.instance.damageReceiver.progress;
         if (percentLife >= 0.9f)
         {
             return 3;
