@@ -225,7 +225,7 @@ public class HomeWeaponSlot : MonoBehaviour
             CameraController.instance.SetPaused(true);
             gameObject.SetActive(false);
 
-            GameObject go = UIFactory.MakeWindow(ID_Window.UIWindowShop, OnCoseWindowShop);
+            UIFactory.MakeWindow(ID_Window.UIWindowShop, OnCoseWindowShop);
             UIWindowShop.instance.currentWeaponSlot = this;
             UIMetaGame.SetVisableUIMetaGame(false);
         }
@@ -234,7 +234,7 @@ public class HomeWeaponSlot : MonoBehaviour
             CameraController.instance.SetPaused(true);
             gameObject.SetActive(false);
 
-            GameObject go = UIFactory.MakeWindow(ID_Window.UIWindowShop, OnCoseWindowShop);
+            UIFactory.MakeWindow(ID_Window.UIWindowShop, OnCoseWindowShop);
 
             UIWindowShop.instance.currentWeaponSlot = this;
             UIWindowShop.instance.weaponTap.ShowAdditionalWindow();

@@ -189,7 +189,7 @@ public class UIMetaGame : MonoBehaviour {
         MusicBox.PlaySoundClick();
         CameraController.instance.SetPaused(true);
         this.gameObject.SetActive(false);
-        GameObject instUI = UIFactory.MakeWindow(ID_Window.UIWindowShop, OnCoseWindowShop);
+        UIFactory.MakeWindow(ID_Window.UIWindowShop, OnCoseWindowShop);
     }
 
     private void OnClickButtonMap()

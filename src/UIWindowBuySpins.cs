@@ -179,7 +179,6 @@ public class UIWindowBuySpins : UIWindow
             buttonShowADS.buttonBuy.interactable = true;
             return;
         }
-        System.DateTime currentDate = System.DateTime.Now;
         System.TimeSpan difference = GetTimeSpanFromLastAD();
         float totalMinutes = (float)difference.TotalMinutes;
 
