@@ -101,12 +101,12 @@ using UnityEngine.EventSystems;
 
         void UpdateVisibleState()
         {
-            var w1 = m_RectTransform.GetWorldRect();
-            var w2 = m_ParentRectTransform.GetWorldRect();
+            var itemRect = m_RectTransform.GetWorldRect();
+            var viewportRect = m_ParentRectTransform.GetWorldRect();
 
             // A partial overlap counts as visible. SetActive is called only when the state
             // changes.
-            var visible = w1.Overlaps(w2);
+            var visible = itemRect.Overlaps(viewportRect);
             if (m_IsVisible != visible)
             {
                 m_IsVisible = visible;

@@ -13,12 +13,12 @@ public class ToggleChangeEnabled : MonoBehaviour
     {
         // The listener is added first and the current state applied at once, so the behaviour
         // matches the toggle from the start.
-        m_Toggle.onValueChanged.AddListener(UpdateSprite);
+        m_Toggle.onValueChanged.AddListener(UpdateEnabled);
 
-        UpdateSprite(m_Toggle.isOn);
+        UpdateEnabled(m_Toggle.isOn);
     }
 
-    void UpdateSprite(bool newState)
+    void UpdateEnabled(bool newState)
     {
         // With inverseEnabled set, the behaviour is on while the toggle is off.
         m_Behaviour.enabled = inverseEnabled ? !newState : newState;

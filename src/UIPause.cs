@@ -84,9 +84,9 @@ public class UIPause : UIWindow
             GamePlayManager.instance.RestartScene();
         });
 
-        var script = windowConfirm.GetComponent<UIWindowConfirm>();
-        script.textMessage.text = LocalizationFacade.GetTextById(idQuestionRestart);
-        script.OnClickNot += () => { UIFactory.MakeWindow(ID_Window.WindowPause, OnCompleteWork); };
+        var uiConfirm = windowConfirm.GetComponent<UIWindowConfirm>();
+        uiConfirm.textMessage.text = LocalizationFacade.GetTextById(idQuestionRestart);
+        uiConfirm.OnClickNot += () => { UIFactory.MakeWindow(ID_Window.WindowPause, OnCompleteWork); };
     }
 
     private void OnClickOpenSetting()

@@ -230,10 +230,10 @@ public class UIWindowCasino : MonoBehaviour
 
     private void FillSlotsByRandom()
     {
-        var shotPrizes = ChooseRandomPrizes();
-        for (int i = 0; i < shotPrizes.Length; i++)
+        var randomPrizes = ChooseRandomPrizes();
+        for (int i = 0; i < randomPrizes.Length; i++)
         {
-            slots[i].Fill(shotPrizes[i], GetSpriteOfPrize(shotPrizes[i]), i);
+            slots[i].Fill(randomPrizes[i], GetSpriteOfPrize(randomPrizes[i]), i);
         }
     }
 
